@@ -645,4 +645,51 @@ public enum SelectCarSound
 		ArriveEnd = 5,
 		Letter = 6,
 	}
+	/// <summary>
+	/// Menu notification ids, in the one id space of Notes: equal names meet across scenes.
+	/// </summary>
+	public enum MsgType
+	{
+		PopSel = 1,
+		PopLevelCraft = Notes.CAR,
+		PopWeapon = Notes.WEAPON,
+		PopShop = Notes.SHOP,
+		PopVIP = Notes.VIP,
+		OnPaySuccess = Notes.BUY_SUCCESS,
+		OnPayFailed = Notes.BUY_FAILED,
+		NoGold = Notes.GOLD_NOT_ENOUGH,
+		UpdateLotteryFreeJuice = Notes.UPDATE_MONEY,
+		PopLottery = Notes.LOTTERY,
+		PopMainMenu = 20,
+		PopSetting = 21,
+		PopAbout = 22,
+		PopInfiniteLevel = 23,
+		PopLoginReward = 24,
+	}
+
+	/// <summary>
+	/// The screen that opened the lottery; the car screen counts as the level screen for the free spin.
+	/// </summary>
+	public sealed class MENU_ID
+	{
+		public const int SelectCar = (int)MsgType.PopSel;
+	}
+
+	/// <summary>
+	/// Boss sounds by name, as Global.GameSound numbers.
+	/// </summary>
+	public static class SOUND_ENUM
+	{
+		public const int Action1 = (int)GameSound.BossDie;
+		public const int Action2 = (int)GameSound.BossDie;
+		public const int Action3 = (int)GameSound.Boss2Ball;
+		public const int Action4 = (int)GameSound.OtherProp;
+		public const int Action5 = (int)GameSound.OtherProp;
+		public const int Action7 = (int)GameSound.BilliardsDown;
+		public const int Action8 = (int)GameSound.Boss3Ball;
+		public const int weapon = (int)GameSound.Boss1Bullet;
+		public const int weapon2 = (int)GameSound.Boss1Fire;
+		public const int boom5 = (int)GameSound.ObstacleHurt;
+		public const int boom12 = (int)GameSound.BossDie;
+	}
 }

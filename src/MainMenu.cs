@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJsonX;
+using LitJson;
 using MobileEngine.Patterns;
 
 public class MainMenu : MonoBehaviour {
@@ -32,7 +32,7 @@ public class MainMenu : MonoBehaviour {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
-	void OnDestory() { 
+	void OnDestroy() { 
 		LocalDB.save();
 	}
 

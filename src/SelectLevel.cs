@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using MobileEngine.Patterns;
 using MobileEngine.Interfaces;
-using LitJsonX;
+using LitJson;
 public class SelectLevel : MonoBehaviour
 {
     public Transform scrollLevel;

@@ -1,0 +1,7 @@
+namespace MobileEngine.Interfaces
+{
+	public interface IMessage
+	{
+		void SendNotification(int name);
+	}
+}

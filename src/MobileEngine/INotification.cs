@@ -1,0 +1,8 @@
+namespace MobileEngine.Interfaces
+{
+	public interface INotification
+	{
+		int Name { get; }
+		object Body { get; }
+	}
+}

@@ -1,0 +1,14 @@
+// Small replacement for the NGUI widget library: a sprite that holds its name, color, alpha and fill.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+	public string spriteName = "";
+	public Color color = Color.white;
+	public float fillAmount = 1f;
+
+	public float alpha {
+		get { return color.a; }
+		set { Color c = color; c.a = value; color = c; }
+	}
+}
