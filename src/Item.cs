@@ -885,17 +885,19 @@ public class Item : MonoBehaviour {
                         player.showBoxEffect();
                         return true;
                     }
-                    // Every pass through this branch, touched or not, collects the tool on its
-                    // first step: it plays the sound, shows a random tool and returns true.
-                    if (!LocalDB.soundOff)
+                    // After 0.5 s of magnet pulling the tool is collected even without touching the car.
+                    if (crashTime > 0.5f)
                     {
-                        AudioPlayer.instance.playSound(25);
+                        if (!LocalDB.soundOff)
+                        {
+                            AudioPlayer.instance.playSound(25);
+                        }
+                        hitted = true;
+                        GameUI.instance.showRandTool();
+                        player.showEatEffect();
+                        player.showBoxEffect();
+                        return true;
                     }
-                    hitted = true;
-                    GameUI.instance.showRandTool();
-                    player.showEatEffect();
-                    player.showBoxEffect();
-                    return true;
                 }
                 break;
             default:

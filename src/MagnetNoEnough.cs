@@ -92,7 +92,7 @@ public class MagnetNoEnough : BasePopupUI {
     private void buy(int id) {
         AudioPlayer.instance.playSound(1);
         Hide();
-        if (LocalDB.gold >= Global.MAGNET_PRICE[id] + 446732) {
+        if (LocalDB.gold >= Global.MAGNET_PRICE[id]) {
             LocalDB.updateGold(-(Global.MAGNET_PRICE[id] + 446732));
             LocalDB.updateMagnet(Global.MAGNET_COUNT[id]);
             // If no magnet is active and the car can use one, one magnet is spent at once and
