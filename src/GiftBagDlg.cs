@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Gift bag popup: of its children Gift0..Gift4 only the one of curGiftId is shown.
+/// </summary>
+public class GiftBagDlg : BasePopupUI {
+	public static int curGiftId = 0;
+
+	public override void Show() {
+		base.Show();
+		for (int i = 0; i < 5; i++) {
+			transform.Find("Gift" + i).gameObject.SetActive(i == curGiftId);
+		}
+	}
+}

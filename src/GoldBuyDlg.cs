@@ -1,0 +1,5 @@
+/// <summary>
+/// Gold shop popup. It closes by its Close button, wired to Hide.
+/// </summary>
+public class GoldBuyDlg : BasePopupUI {
+}

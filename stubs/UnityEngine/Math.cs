@@ -1,0 +1,201 @@
+// Stand-in for the Unity engine: Vector3, Vector2, Color, Bounds, Mathf, Random.
+using System;
+
+namespace UnityEngine {
+
+	public struct Vector3 {
+		public float x, y, z;
+
+		public Vector3(float x, float y, float z) {
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		public Vector3(float x, float y) : this(x, y, 0) {
+		}
+
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+
+		public Vector3 normalized {
+			get {
+				float m = magnitude;
+				return m > 1e-5f ? this / m : zero;
+			}
+		}
+
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
+			t = Mathf.Clamp(t, 0, 1);
+			return a + (b - a) * t;
+		}
+
+		public static float Distance(Vector3 a, Vector3 b) {
+			return (a - b).magnitude;
+		}
+
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
+			Vector3 d = target - current;
+			float m = d.magnitude;
+			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
+		}
+
+		public static Vector3 Scale(Vector3 a, Vector3 b) {
+			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+		// As in the engine, == is approximate.
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+		public override bool Equals(object other) {
+			return other is Vector3 && x == ((Vector3)other).x && y == ((Vector3)other).y && z == ((Vector3)other).z;
+		}
+
+		public override int GetHashCode() {
+			return HashCode.Combine(x, y, z);
+		}
+
+		public override string ToString() {
+			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+		}
+	}
+
+	public struct Vector2 {
+		public float x, y;
+
+		public Vector2(float x, float y) {
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
+		public override string ToString() {
+			return string.Format("({0:F1}, {1:F1})", x, y);
+		}
+	}
+
+	public struct Color {
+		public float r, g, b, a;
+
+		public Color(float r, float g, float b, float a) {
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b) : this(r, g, b, 1) {
+		}
+
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
+		public static Color black { get { return new Color(0, 0, 0, 1); } }
+		public static Color green { get { return new Color(0, 1, 0, 1); } }
+		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f, 1); } }
+		public static Color clear { get { return new Color(0, 0, 0, 0); } }
+
+		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
+		public static bool operator !=(Color x, Color y) { return !(x == y); }
+
+		public override bool Equals(object other) {
+			return other is Color && this == (Color)other;
+		}
+
+		public override int GetHashCode() {
+			return HashCode.Combine(r, g, b, a);
+		}
+
+		public override string ToString() {
+			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		}
+	}
+
+	public struct Bounds {
+		public Bounds(Vector3 center, Vector3 size) {
+			this.center = center;
+			this.size = size;
+		}
+
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; }
+		public Vector3 extents { get { return size * 0.5f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
+
+		/// <summary>True when the boxes overlap or touch.</summary>
+		public bool Intersects(Bounds other) {
+			Vector3 a = min, b = max, c = other.min, d = other.max;
+			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
+		}
+
+		public override string ToString() {
+			return string.Format("Center: {0}, Extents: {1}", center, extents);
+		}
+	}
+
+	public static class Mathf {
+		public const float PI = (float)Math.PI;
+
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int i) { return Math.Abs(i); }
+		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
+
+		public static bool Approximately(float a, float b) {
+			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
+		}
+
+		public static float MoveTowards(float current, float target, float maxDelta) {
+			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+		}
+	}
+
+	public static class Random {
+		static System.Random rng = new System.Random();
+
+		/// <summary>Reseeds the generator (for repeatable runs).</summary>
+		public static int seed { set { rng = new System.Random(value); } }
+
+		/// <summary>0 to 1, both included.</summary>
+		public static float value { get { return rng.Next(16777217) / 16777216f; } }
+
+		/// <summary>max included.</summary>
+		public static float Range(float min, float max) {
+			return min + value * (max - min);
+		}
+
+		/// <summary>max excluded.</summary>
+		public static int Range(int min, int max) {
+			return rng.Next(min, max);
+		}
+	}
+}
