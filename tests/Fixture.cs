@@ -1,0 +1,33 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using MobileEngine.Patterns;
+using Xunit;
+
+// The engine stand-in and the game keep static state: test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program afresh for a test, as a new process would: empty engine, no mediators,
+/// LocalDB not yet loaded, save data in a folder of the test's own.
+/// </summary>
+public static class Fixture
+{
+	public static List<string> log = new List<string>();
+
+	public static string start(string prefsFolder = null)
+	{
+		Host.Reset();
+		Host.prefsFolder = prefsFolder ?? Directory.CreateTempSubdirectory().FullName;
+		log.Clear();
+		Host.log = s => log.Add(s);
+		((IDictionary)typeof(Facade).GetField("mediators", BindingFlags.NonPublic | BindingFlags.Instance)
+			.GetValue(Facade.Instance)).Clear();
+		typeof(LocalDB).GetField("_hasInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		UnityFacade.instance().answerPaid = false;
+		Scenes.registerAll();
+		return Host.prefsFolder;
+	}
+}
