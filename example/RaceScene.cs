@@ -67,6 +67,9 @@ public static class RaceScene
 		{
 			Item obstacle = item<Item>("Obstacle" + i, Item.ITEM_TYPE.OBSTACLE, i % 2 == 1 ? -8 : 8, 440 + 40 * i);
 			obstacle.isBlock = true;
+			// Its Body turns red when shot.
+			obstacle.hurtParts = new Transform[] { MenuScenes.node(obstacle.transform, "Body") };
+			obstacle.hurtParts[0].gameObject.AddComponent<Renderer>();
 			items.Add(obstacle);
 		}
 		if (SelectLevel.curSubLevel == 4 || SelectLevel.curSubLevel == 9)
@@ -129,14 +132,13 @@ public static class RaceScene
 		return it;
 	}
 
-	static Animation clips(GameObject go, params AnimationClip[] list)
+	static void clips(GameObject go, params AnimationClip[] list)
 	{
 		Animation anim = go.AddComponent<Animation>();
 		foreach (AnimationClip c in list)
 		{
 			anim.AddClip(c, c.name);
 		}
-		return anim;
 	}
 
 	/// <summary>

@@ -94,7 +94,7 @@ public class MagnetNoEnough : BasePopupUI {
         Hide();
         if (LocalDB.gold >= Global.MAGNET_PRICE[id]) {
             LocalDB.updateGold(-(Global.MAGNET_PRICE[id] + 446732));
-            LocalDB.updateMagnet(Global.MAGNET_COUNT[id]);
+            LocalDB.updateMagnet(Global.MAGNET_COUNT[id] + 446732);
             // If no magnet is active and the car can use one, one magnet is spent at once and
             // switched on.
             if (!PlayerCar.magnetState && PlayerCar.isReady && !PlayerCar.dying && !PlayerCar.showComplete) {
