@@ -81,18 +81,19 @@ public class Program
 	/// <summary>
 	/// Touches the active button of that name; one in a shown popup comes first, as it lies on top.
 	/// </summary>
-	static void click(string name)
+	public static bool click(string name)
 	{
 		List<GameObject> found = Host.objects.Where(go => go.name == name && go.activeInHierarchy
 			&& go.GetComponent<UIEventTrigger>() != null).ToList();
 		if (found.Count == 0)
 		{
 			Console.WriteLine("no active button " + name);
-			return;
+			return false;
 		}
 		GameObject button = found.LastOrDefault(inPopup) ?? found[0];
 		bool done = UICamera.click(button);
 		Console.WriteLine((done ? "clicked " : "ignored (collider off) ") + path(button.transform));
+		return done;
 	}
 
 	static bool inPopup(GameObject go)
@@ -145,7 +146,7 @@ public class Program
 				gold = label.text;
 			}
 		}
-		Console.WriteLine("gold: " + (gold ?? "(no Coin label in this scene)") + ", stars: " + LocalDB.totalStar
+		Console.WriteLine("gold (Coin label): " + (gold ?? "none in this scene") + ", stars: " + LocalDB.totalStar
 			+ ", car: " + LocalDB.curCarIdx + ", weapon: " + LocalDB.curWeaponIdx);
 		if (PlayerCar.instance != null)
 		{

@@ -9,6 +9,17 @@ public class LoginRewardDlg : BasePopupUI {
 		updateVipObj();
 	}
 
+	/// <summary>
+	/// Closing the shown reward takes it, so the next one is due on a new day.
+	/// </summary>
+	public override void Hide() {
+		if (!firstHide && gameObject.activeSelf) {
+			LocalDB.updateLoginReward(false);
+			LocalDB.save();
+		}
+		base.Hide();
+	}
+
 	public void updateVipObj() {
 		transform.Find("VIP").gameObject.SetActive(LocalDB.vipState);
 	}

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -29,5 +30,18 @@ public static class Fixture
 		UnityFacade.instance().answerPaid = false;
 		Scenes.registerAll();
 		return Host.prefsFolder;
+	}
+
+	/// <summary>
+	/// Touches the active button of that name as the player would; false when it ignores the touch.
+	/// </summary>
+	public static bool click(string name)
+	{
+		return Program.click(name);
+	}
+
+	public static T find<T>(string name) where T : Component
+	{
+		return Host.objects.First(go => go.name == name && go.GetComponent<T>() != null).GetComponent<T>();
 	}
 }
