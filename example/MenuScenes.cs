@@ -17,7 +17,7 @@ public static class MenuScenes
 		Transform popup = popupRoot();
 		popupOf<SettingDlg>(popup, "Setting");
 		node(popupOf<LoginRewardDlg>(popup, "Everyday").transform, "VIP");
-		popupOf<VIPDlg>(popup, "VIP");
+		vip(popup);
 		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
 		lottery(popup);
 		popupOf<AboutDlg>(popup, "About");
@@ -94,9 +94,9 @@ public static class MenuScenes
 		button(ui, "WeaponBack", click);
 
 		Transform popup = popupRoot();
-		popupOf<GoldBuyDlg>(popup, "GoldBuy");
+		goldBuy(popup);
 		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
-		popupOf<VIPDlg>(popup, "VIP");
+		vip(popup);
 		giftBag(popup);
 		lottery(popup);
 	}
@@ -150,9 +150,9 @@ public static class MenuScenes
 		}
 
 		Transform popup = popupRoot();
-		popupOf<GoldBuyDlg>(popup, "GoldBuy");
+		goldBuy(popup);
 		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
-		popupOf<VIPDlg>(popup, "VIP");
+		vip(popup);
 		giftBag(popup);
 		lottery(popup);
 		popupOf<PropBuyDlg>(popup, "PropBuy");
@@ -270,6 +270,22 @@ public static class MenuScenes
 		for (int i = 0; i < 5; i++)
 		{
 			sprite(gift.transform, "Gift" + i);
+		}
+		button(gift.transform, "Buy", gift.buy);
+	}
+
+	static void vip(Transform popup)
+	{
+		VIPDlg vip = popupOf<VIPDlg>(popup, "VIP");
+		button(vip.transform, "Buy", vip.buy);
+	}
+
+	static void goldBuy(Transform popup)
+	{
+		GoldBuyDlg gold = popupOf<GoldBuyDlg>(popup, "GoldBuy");
+		for (int i = 1; i <= 4; i++)
+		{
+			button(gold.transform, "Buy" + i, gold.OnClick);
 		}
 	}
 

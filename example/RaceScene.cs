@@ -2,6 +2,7 @@
 // items along the track, the level's boss, the race UI and popups, and the prefabs Game.getItem makes.
 using System.Collections.Generic;
 using UnityEngine;
+using MobileEngine.Patterns;
 
 public static class RaceScene
 {
@@ -279,6 +280,8 @@ public static class RaceScene
 		{
 			MenuScenes.sprite(gift.transform, "Gift" + i);
 		}
+		// After a failed race the gift bag's Close goes on to the level select, like FailedDlg's other path.
+		gift.transform.Find("Close").GetComponent<UIEventTrigger>().onClick += () => Facade.Instance.SendNotification(Notes.CAR);
 		MenuScenes.popupOf<GoldNoEnough>(popup, "GoldNotEnough");
 	}
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Gift bag popup: of its children Gift0..Gift4 only the one of curGiftId is shown.
+/// Gift bag popup: of its children Gift0..Gift4 only the one of curGiftId is shown; its Buy button
+/// bills that gift.
 /// </summary>
 public class GiftBagDlg : BasePopupUI {
 	public static int curGiftId = 0;
@@ -11,5 +12,10 @@ public class GiftBagDlg : BasePopupUI {
 		for (int i = 0; i < 5; i++) {
 			transform.Find("Gift" + i).gameObject.SetActive(i == curGiftId);
 		}
+	}
+
+	public void buy() {
+		Hide();
+		UnityFacade.instance().doBilling(curGiftId);
 	}
 }
