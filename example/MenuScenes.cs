@@ -93,12 +93,7 @@ public static class MenuScenes
 		}
 		button(ui, "WeaponBack", click);
 
-		Transform popup = popupRoot();
-		goldBuy(popup);
-		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
-		vip(popup);
-		giftBag(popup);
-		lottery(popup);
+		shopPopups();
 	}
 
 	public static void buildSelectLevel()
@@ -149,12 +144,7 @@ public static class MenuScenes
 			node(sel.effect, "Scene_" + i);
 		}
 
-		Transform popup = popupRoot();
-		goldBuy(popup);
-		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
-		vip(popup);
-		giftBag(popup);
-		lottery(popup);
+		Transform popup = shopPopups();
 		popupOf<PropBuyDlg>(popup, "PropBuy");
 		TaskDlg task = popupOf<TaskDlg>(popup, "Target");
 		foreach (string name in new[] { "Task1", "Task2", "Task3", "Magnet", "Shield", "Missile" })
@@ -272,6 +262,20 @@ public static class MenuScenes
 			sprite(gift.transform, "Gift" + i);
 		}
 		button(gift.transform, "Buy", gift.buy);
+	}
+
+	/// <summary>
+	/// The popup root with the popups both the car and the level select hold.
+	/// </summary>
+	static Transform shopPopups()
+	{
+		Transform popup = popupRoot();
+		goldBuy(popup);
+		popupOf<GoldNoEnough>(popup, "GoldNotEnough");
+		vip(popup);
+		giftBag(popup);
+		lottery(popup);
+		return popup;
 	}
 
 	static void vip(Transform popup)
