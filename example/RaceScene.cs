@@ -282,13 +282,17 @@ public static class RaceScene
 		}
 		// After a failed race the gift bag's Close goes on to the level select, like FailedDlg's other path.
 		gift.transform.Find("Close").GetComponent<UIEventTrigger>().onClick += () => Facade.Instance.SendNotification(Notes.CAR);
-		MenuScenes.popupOf<GoldNoEnough>(popup, "GoldNotEnough");
+		// The magnet shop leaves the race paused when it sends NoGold: closing this popup resumes it.
+		MenuScenes.popupOf<GoldNoEnough>(popup, "GoldNotEnough").transform.Find("Close").GetComponent<UIEventTrigger>().onClick
+			+= () => Game.instance.resume(true);
 	}
 
 	static GameObject bombEffect()
 	{
 		GameObject go = new GameObject(Global.BOMB_EFFECT);
 		EffectItem it = go.AddComponent<EffectItem>();
+		// A type with no part of its own on the track: checkHit leaves the effect alone.
+		it.type = Item.ITEM_TYPE.TIP_ARROW;
 		it.hurtParts = new Transform[0];
 		return go;
 	}

@@ -109,9 +109,14 @@ namespace UnityEngine {
 			Input.held = down;
 		}
 
-		/// <summary>For tests: forgets scenes, prefabs, objects, time, mouse, and the loaded PlayerPrefs.</summary>
+		/// <summary>For tests: destroys every object, forgets scenes, prefabs, time, mouse, and the loaded PlayerPrefs.</summary>
 		public static void Reset() {
 			if (sceneUnloading != null) sceneUnloading();
+			foreach (GameObject go in live.ToArray()) {
+				if (go.transform.parent == null) {
+					destroy(go);
+				}
+			}
 			scenes.Clear();
 			prefabs.Clear();
 			templates.Clear();

@@ -1,0 +1,275 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using MobileEngine.Patterns;
+using Xunit;
+
+/// <summary>
+/// Shared steps of the menu tests.
+/// </summary>
+public static class Menu
+{
+	/// <summary>
+	/// Fixture.start, and forgets the popups a previous run left shown (BasePopupUI keeps them in a
+	/// static set that only OnDestroy empties, and Host.Reset destroys nothing).
+	/// </summary>
+	public static string start(string folder = null)
+	{
+		folder = Fixture.start(folder);
+		((HashSet<BasePopupUI>)typeof(BasePopupUI).GetField("shownPopups", BindingFlags.NonPublic | BindingFlags.Static)
+			.GetValue(null)).Clear();
+		return folder;
+	}
+
+	/// <summary>
+	/// A returning player who took today's login reward, in the main menu once PlayBtn is enabled.
+	/// </summary>
+	public static void mainMenu()
+	{
+		string folder = start();
+		LocalDB.Init();
+		LocalDB.updateLoginReward(false);
+		LocalDB.save();
+		start(folder);
+		Host.LoadScene("MainMenuUI");
+		Host.Step(100);
+	}
+
+	public static bool shown(string name)
+	{
+		return name == "Loading" ? Fixture.find<Loading>(name).gameObject.activeSelf
+			: Fixture.find<BasePopupUI>(name).gameObject.activeSelf;
+	}
+
+	public static bool active(string name)
+	{
+		return Fixture.find<Transform>(name).gameObject.activeSelf;
+	}
+
+	public static string text(string parent, string label)
+	{
+		return Fixture.find<Transform>(parent).Find(label).GetComponent<UILabel>().text;
+	}
+
+	public static bool logged(string line)
+	{
+		return Fixture.log.Contains(line);
+	}
+
+	/// <summary>
+	/// Real coins as a screen's coin label shows them.
+	/// </summary>
+	public static string coins()
+	{
+		return (LocalDB.gold - LocalDB.SALT).ToString();
+	}
+
+	/// <summary>
+	/// Billing answers paid for ids 0..9 on the screen that is up: gold packs 5..8, VIP 9, gift bags
+	/// 0..3 with the next gift id (bag 4 is the last car, tested on its own).
+	/// </summary>
+	public static void assertPaidPurchases()
+	{
+		UnityFacade.instance().answerPaid = true;
+		// gold, magnets, shields, missiles
+		int[,] adds = { { 2000, 3, 3, 0 }, { 0, 5, 5, 5 }, { 10000, 0, 10, 10 }, { 20000, 20, 0, 20 } };
+		for (int id = 0; id < 4; id++)
+		{
+			int gold = LocalDB.gold, magnets = LocalDB.magnetCount, shields = LocalDB.shieldCount;
+			int missiles = LocalDB.missileCount, gift = LocalDB.curGiftBagId;
+			UnityFacade.instance().doBilling(id);
+			Assert.Equal(gold + adds[id, 0], LocalDB.gold);
+			Assert.Equal(magnets + adds[id, 1], LocalDB.magnetCount);
+			Assert.Equal(shields + adds[id, 2], LocalDB.shieldCount);
+			Assert.Equal(missiles + adds[id, 3], LocalDB.missileCount);
+			Assert.Equal(gift + 1, LocalDB.curGiftBagId);
+			Assert.True(logged("sdk buyGift " + gift));
+		}
+		int[] packs = { 2000, 5000, 10000, 30000 };
+		for (int id = 5; id <= 8; id++)
+		{
+			int gold = LocalDB.gold;
+			UnityFacade.instance().doBilling(id);
+			Assert.Equal(gold + packs[id - 5], LocalDB.gold);
+		}
+		UnityFacade.instance().doBilling(9);
+		Assert.True(LocalDB.vipState);
+		Assert.Equal(coins(), Fixture.find<Transform>("Coin").Find("Text").GetComponent<UILabel>().text);
+	}
+}
+
+public class MainMenuTests
+{
+	[Fact]
+	public void mainMenuReadsTipsHidesPopupsShowsAfterHalfASecondAndPopsTheLoginReward()
+	{
+		Menu.start();
+		Global.buySuccessTip = Global.buyFailedTip = "";
+		Host.LoadScene("MainMenuUI");
+		Assert.Contains("success", Global.buySuccessTip);
+		Assert.Contains("failed", Global.buyFailedTip);
+		foreach (string popup in new[] { "Setting", "Everyday", "VIP", "GoldNotEnough", "Lottery", "About", "Loading" })
+		{
+			Assert.False(Menu.shown(popup));
+		}
+		Assert.True(Fixture.log.Exists(l => l.StartsWith("music")));
+		Host.Step(24);
+		Assert.False(Menu.active("MainMenu"));
+		Host.Step(1);
+		Assert.True(Menu.active("MainMenu"));
+		Assert.False(Fixture.click("PlayBtn"));
+		Host.Step(74);
+		Assert.False(Fixture.click("PlayBtn"));
+		Assert.False(Menu.shown("Everyday"));
+		Host.Step(1);
+		Assert.True(Menu.shown("Everyday"));
+		// PlayBtn takes touches again, but the menu ignores them under the popup.
+		Assert.True(Fixture.click("PlayBtn"));
+		Assert.False(Menu.shown("Loading"));
+		Fixture.click("Close");
+		Assert.False(LocalDB.hasLoginReward);
+	}
+
+	[Fact]
+	public void mainMenuLoadsTheSaveSoNoMusicWhenOffAndNoRewardTheSameDay()
+	{
+		string folder = Menu.start();
+		LocalDB.Init();
+		LocalDB.updateMusicOff(true);
+		LocalDB.updateLoginReward(false);
+		LocalDB.save();
+		Menu.start(folder);
+		LocalDB.musicOff = false;
+		LocalDB.hasLoginReward = true;
+		Host.LoadScene("MainMenuUI");
+		Host.Step(100);
+		Assert.True(LocalDB.musicOff);
+		Assert.False(Fixture.log.Exists(l => l.StartsWith("music")));
+		Assert.False(Menu.shown("Everyday"));
+	}
+
+	[Fact]
+	public void mainMenuButtonsOpenPopupsTheUrlQuitAndTheCarScreen()
+	{
+		Menu.mainMenu();
+		Fixture.click("Setting");
+		Assert.True(Menu.shown("Setting"));
+		Fixture.click("About");
+		Assert.False(Menu.shown("About"));
+		Fixture.click("Close");
+		Fixture.click("About");
+		Assert.True(Menu.shown("About"));
+		Fixture.click("Close");
+		Fixture.click("MoreGame");
+		Assert.True(Menu.logged("Application.OpenURL " + Global.moreUrl));
+		Fixture.click("TuiChu");
+		Assert.True(Menu.logged("Application.Quit"));
+		SelectCar.showWeapon = true;
+		Fixture.click("PlayBtn");
+		Assert.True(Menu.logged("sdk login"));
+		Assert.False(SelectCar.showWeapon);
+		Host.Step(25);
+		Assert.Equal("SelectCarUI", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void loadingSavesShowsAHintFrameOfSevenAndLoadsAfterHalfASecond()
+	{
+		Menu.mainMenu();
+		PlayerPrefs.SetInt("probe", 1);
+		Fixture.click("PlayBtn");
+		Assert.Contains("probe", File.ReadAllText(Path.Combine(Host.prefsFolder, "PlayerPrefs.prefs")));
+		Loading loading = Fixture.find<Loading>("Loading");
+		UISpriteAnimation hint = loading.transform.Find("Hint/Hint_1").GetComponent<UISpriteAnimation>();
+		Assert.True(loading.gameObject.activeSelf);
+		Assert.Equal(Loading.tipIdx, hint.frame);
+		Host.Step(24);
+		Assert.Equal("MainMenuUI", Application.loadedLevelName);
+		Host.Step(1);
+		Assert.Equal("SelectCarUI", Application.loadedLevelName);
+
+		var frames = new HashSet<int>();
+		for (int i = 0; i < 300; i++)
+		{
+			loading.Load("MainMenuUI");
+			frames.Add(hint.frame);
+		}
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, new SortedSet<int>(frames));
+	}
+
+	[Fact]
+	public void mainMenuMessagesSwitchScenes()
+	{
+		Menu.mainMenu();
+		Global.shopFromScene = "";
+		LevelItem.clickedItemName = "";
+		var moves = new (Global.MsgType, string)[] { (Global.MsgType.PopLevelCraft, "SelectLevelUI"),
+			(Global.MsgType.PopShop, "Shop"), (Global.MsgType.PopInfiniteLevel, "lv0"), (Global.MsgType.PopWeapon, "SelectCarUI") };
+		foreach (var (msg, scene) in moves)
+		{
+			Host.LoadScene("MainMenuUI");
+			Facade.Instance.SendNotification((int)msg);
+			Host.Step(25);
+			Assert.Equal(scene, Application.loadedLevelName);
+		}
+		Assert.Equal("MainMenuUI", Global.shopFromScene);
+		Assert.Equal(Global.FIRST_LEVEL_NAME, LevelItem.clickedItemName);
+	}
+
+	[Fact]
+	public void mainMenuMessagesOpenPopups()
+	{
+		Menu.mainMenu();
+		var pops = new (Global.MsgType, string)[] { (Global.MsgType.PopVIP, "VIP"), (Global.MsgType.NoGold, "GoldNotEnough"),
+			(Global.MsgType.PopLottery, "Lottery"), (Global.MsgType.PopLoginReward, "Everyday"),
+			(Global.MsgType.PopSetting, "Setting"), (Global.MsgType.PopAbout, "About") };
+		foreach (var (msg, popup) in pops)
+		{
+			Facade.Instance.SendNotification((int)msg);
+			Assert.True(Menu.shown(popup));
+			Fixture.find<BasePopupUI>(popup).Hide();
+		}
+	}
+
+	[Fact]
+	public void mainMenuPaymentSetsVipOnlyWhenPaidAndOnlyForId9()
+	{
+		Menu.mainMenu();
+		LocalDB.updateVipState(false);
+		Facade.Instance.SendNotification((int)Global.MsgType.PopLoginReward);
+		Transform vipSign = Fixture.find<LoginRewardDlg>("Everyday").transform.Find("VIP");
+		UnityFacade.instance().doBilling(9);
+		Assert.True(Menu.logged("billing 9: unpaid"));
+		Assert.False(LocalDB.vipState);
+		UnityFacade.instance().answerPaid = true;
+		int gold = LocalDB.gold;
+		UnityFacade.instance().doBilling(Global.BUY_GOLD_1);
+		Assert.Equal(gold, LocalDB.gold);
+		Assert.False(vipSign.gameObject.activeSelf);
+		UnityFacade.instance().doBilling(Global.BUY_VIP);
+		Assert.True(LocalDB.vipState);
+		Assert.True(vipSign.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void aMessageReachesTheMediatorOfTheScreenThatIsUpAndNotARemovedOne()
+	{
+		Menu.start();
+		Host.LoadScene("SelectCarUI");
+		Host.Step(75);
+		Fixture.click("Lottery");
+		Fixture.click("Button_1");
+		Assert.True(Menu.shown("GoldNotEnough"));
+		Fixture.click("Close");
+		Fixture.click("Back");
+		Assert.False(Menu.shown("Lottery"));
+		Fixture.click("CarBack");
+		Facade.Instance.SendNotification((int)Global.MsgType.NoGold);
+		Assert.False(Menu.shown("GoldNotEnough"));
+		Host.Step(25);
+		Assert.Equal("MainMenuUI", Application.loadedLevelName);
+		Facade.Instance.SendNotification((int)Global.MsgType.NoGold);
+		Assert.True(Menu.shown("GoldNotEnough"));
+	}
+}
