@@ -18,10 +18,19 @@ public static class Fixture
 {
 	public static List<string> log = new List<string>();
 
+	private static string fresh;
+
 	public static string start(string prefsFolder = null)
 	{
 		Host.Reset();
-		Host.prefsFolder = prefsFolder ?? Directory.CreateTempSubdirectory().FullName;
+		if (prefsFolder == null)
+		{
+			// The last test's fresh save folder is done with.
+			if (fresh != null)
+				Directory.Delete(fresh, true);
+			prefsFolder = fresh = Directory.CreateTempSubdirectory().FullName;
+		}
+		Host.prefsFolder = prefsFolder;
 		log.Clear();
 		Host.log = s => log.Add(s);
 		((IDictionary)typeof(Facade).GetField("mediators", BindingFlags.NonPublic | BindingFlags.Instance)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using MobileEngine.Patterns;
 using Xunit;
@@ -11,27 +10,15 @@ using Xunit;
 public static class Menu
 {
 	/// <summary>
-	/// Fixture.start, and forgets the popups a previous run left shown (BasePopupUI keeps them in a
-	/// static set that only OnDestroy empties, and Host.Reset destroys nothing).
-	/// </summary>
-	public static string start(string folder = null)
-	{
-		folder = Fixture.start(folder);
-		((HashSet<BasePopupUI>)typeof(BasePopupUI).GetField("shownPopups", BindingFlags.NonPublic | BindingFlags.Static)
-			.GetValue(null)).Clear();
-		return folder;
-	}
-
-	/// <summary>
 	/// A returning player who took today's login reward, in the main menu once PlayBtn is enabled.
 	/// </summary>
 	public static void mainMenu()
 	{
-		string folder = start();
+		string folder = Fixture.start();
 		LocalDB.Init();
 		LocalDB.updateLoginReward(false);
 		LocalDB.save();
-		start(folder);
+		Fixture.start(folder);
 		Host.LoadScene("MainMenuUI");
 		Host.Step(100);
 	}
@@ -66,8 +53,8 @@ public static class Menu
 	}
 
 	/// <summary>
-	/// Billing answers paid for ids 0..9 on the screen that is up: gold packs 5..8, VIP 9, gift bags
-	/// 0..3 with the next gift id (bag 4 is the last car, tested on its own).
+	/// Billing answers paid, and the player buys on the screen that is up: gift bags 0..3 (each
+	/// with the next gift id; bag 4 is the last car), the gold packs 5..8 and the VIP 9.
 	/// </summary>
 	public static void assertPaidPurchases()
 	{
@@ -77,24 +64,30 @@ public static class Menu
 		for (int id = 0; id < 4; id++)
 		{
 			int gold = LocalDB.gold, magnets = LocalDB.magnetCount, shields = LocalDB.shieldCount;
-			int missiles = LocalDB.missileCount, gift = LocalDB.curGiftBagId;
-			UnityFacade.instance().doBilling(id);
+			int missiles = LocalDB.missileCount;
+			Fixture.click("Libao");
+			Assert.True(active("Gift" + id));
+			Fixture.click("Buy");
 			Assert.Equal(gold + adds[id, 0], LocalDB.gold);
 			Assert.Equal(magnets + adds[id, 1], LocalDB.magnetCount);
 			Assert.Equal(shields + adds[id, 2], LocalDB.shieldCount);
 			Assert.Equal(missiles + adds[id, 3], LocalDB.missileCount);
-			Assert.Equal(gift + 1, LocalDB.curGiftBagId);
-			Assert.True(logged("sdk buyGift " + gift));
+			Assert.Equal(id + 1, LocalDB.curGiftBagId);
+			Assert.True(logged("sdk buyGift " + id));
 		}
 		int[] packs = { 2000, 5000, 10000, 30000 };
-		for (int id = 5; id <= 8; id++)
+		for (int pack = 1; pack <= 4; pack++)
 		{
 			int gold = LocalDB.gold;
-			UnityFacade.instance().doBilling(id);
-			Assert.Equal(gold + packs[id - 5], LocalDB.gold);
+			Fixture.click("AddCoinBtn");
+			Fixture.click("Buy" + pack);
+			Assert.Equal(gold + packs[pack - 1], LocalDB.gold);
 		}
-		UnityFacade.instance().doBilling(9);
+		Fixture.click("Lottery");
+		Fixture.click("Button_1_VIP");
+		Fixture.click("Buy");
 		Assert.True(LocalDB.vipState);
+		Fixture.click("Back");
 		Assert.Equal(coins(), Fixture.find<Transform>("Coin").Find("Text").GetComponent<UILabel>().text);
 	}
 }
@@ -104,7 +97,7 @@ public class MainMenuTests
 	[Fact]
 	public void mainMenuReadsTipsHidesPopupsShowsAfterHalfASecondAndPopsTheLoginReward()
 	{
-		Menu.start();
+		Fixture.start();
 		Global.buySuccessTip = Global.buyFailedTip = "";
 		Host.LoadScene("MainMenuUI");
 		Assert.Contains("success", Global.buySuccessTip);
@@ -134,12 +127,12 @@ public class MainMenuTests
 	[Fact]
 	public void mainMenuLoadsTheSaveSoNoMusicWhenOffAndNoRewardTheSameDay()
 	{
-		string folder = Menu.start();
+		string folder = Fixture.start();
 		LocalDB.Init();
 		LocalDB.updateMusicOff(true);
 		LocalDB.updateLoginReward(false);
 		LocalDB.save();
-		Menu.start(folder);
+		Fixture.start(folder);
 		LocalDB.musicOff = false;
 		LocalDB.hasLoginReward = true;
 		Host.LoadScene("MainMenuUI");
@@ -239,15 +232,17 @@ public class MainMenuTests
 		LocalDB.updateVipState(false);
 		Facade.Instance.SendNotification((int)Global.MsgType.PopLoginReward);
 		Transform vipSign = Fixture.find<LoginRewardDlg>("Everyday").transform.Find("VIP");
-		UnityFacade.instance().doBilling(9);
+		Facade.Instance.SendNotification((int)Global.MsgType.PopVIP);
+		Fixture.click("Buy");
 		Assert.True(Menu.logged("billing 9: unpaid"));
 		Assert.False(LocalDB.vipState);
 		UnityFacade.instance().answerPaid = true;
 		int gold = LocalDB.gold;
 		UnityFacade.instance().doBilling(Global.BUY_GOLD_1);
 		Assert.Equal(gold, LocalDB.gold);
-		Assert.False(vipSign.gameObject.activeSelf);
-		UnityFacade.instance().doBilling(Global.BUY_VIP);
+		Assert.False(LocalDB.vipState || vipSign.gameObject.activeSelf);
+		Facade.Instance.SendNotification((int)Global.MsgType.PopVIP);
+		Fixture.click("Buy");
 		Assert.True(LocalDB.vipState);
 		Assert.True(vipSign.gameObject.activeSelf);
 	}
@@ -255,7 +250,7 @@ public class MainMenuTests
 	[Fact]
 	public void aMessageReachesTheMediatorOfTheScreenThatIsUpAndNotARemovedOne()
 	{
-		Menu.start();
+		Fixture.start();
 		Host.LoadScene("SelectCarUI");
 		Host.Step(75);
 		Fixture.click("Lottery");

@@ -8,7 +8,7 @@ public class SelectCarTests
 	/// </summary>
 	static void carScreen()
 	{
-		Menu.start();
+		Fixture.start();
 		Host.LoadScene("SelectCarUI");
 		Host.Step(75);
 	}
@@ -67,12 +67,13 @@ public class SelectCarTests
 	public void buyCarTakesItsPriceAndSelectsItOrOpensGoldNotEnough()
 	{
 		carScreen();
-		LocalDB.updateGold(Global.CAR_GOLD_PRICE[1] - LocalDB.SALT);
+		LocalDB.updateGold(2 * (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT));
+		int gold = LocalDB.gold;
 		browse("Right");
 		Fixture.click("BuyCar");
 		Assert.True(LocalDB.carUnlocked[1]);
 		Assert.Equal(1, LocalDB.curCarIdx);
-		Assert.Equal(LocalDB.SALT, LocalDB.gold);
+		Assert.Equal(gold - (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT), LocalDB.gold);
 		Assert.Equal(Menu.coins(), Menu.text("CarUI", "Coin/Text"));
 		Assert.True(on("PlayButton"));
 		Assert.True(Menu.logged("sdk buyCar 1 " + (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT)));
@@ -201,7 +202,14 @@ public class SelectCarTests
 	[Fact]
 	public void carScreenBillingChangesNothingUnpaidAndAppliesEachPaidId()
 	{
-		carScreen();
+		Fixture.start();
+		LocalDB.Init();
+		for (int car = 4; car >= 0; car--)
+		{
+			LocalDB.updateCarUnlocked(car, true);
+		}
+		Host.LoadScene("SelectCarUI");
+		Host.Step(75);
 		int gold = LocalDB.gold;
 		Fixture.click("ActivateButton");
 		browse("Left");
@@ -219,18 +227,20 @@ public class SelectCarTests
 		Assert.Equal(5, LocalDB.curCarIdx);
 		Assert.Equal(gold + 40000, LocalDB.gold);
 		Assert.Equal(missiles + 30, LocalDB.missileCount);
+		Assert.Equal(3, LocalDB.curGiftBagId);
 		Assert.True(on("PlayButton") && on("SkillUI/ActivateButton"));
 		Assert.False(on("BuyLast"));
 		Assert.True(Menu.logged("sdk buyLastCar Buy"));
-		Assert.Equal(3, LocalDB.curGiftBagId);
-		Host.Step(75);
-		Fixture.click("ActivateButton");
-		Assert.Equal(Global.CAR_SKILL2_ID[5], LocalDB.carSkill2Id[5]);
-		Assert.False(on("SkillUI/ActivateButton") || on("SkillUI/Skill2Lock"));
-		for (int id = Global.BUY_CAR1_SKILL; id < Global.BUY_CAR6_SKILL; id++)
+		for (int i = 0; i < 6; i++)
 		{
-			UnityFacade.instance().doBilling(id);
-			Assert.Equal(Global.CAR_SKILL2_ID[id - Global.BUY_CAR1_SKILL], LocalDB.carSkill2Id[id - Global.BUY_CAR1_SKILL]);
+			Host.Step(75);
+			int car = (5 + i) % 6;
+			Fixture.click("ActivateButton");
+			Assert.True(Menu.logged("billing " + (Global.BUY_CAR1_SKILL + car) + ": paid"));
+			Assert.Equal(Global.CAR_SKILL2_ID[car], LocalDB.carSkill2Id[car]);
+			Assert.False(on("SkillUI/ActivateButton") || on("SkillUI/Skill2Lock"));
+			Host.Step(75);
+			Fixture.click("Right");
 		}
 	}
 }
