@@ -45,11 +45,11 @@ public static class Menu
 	}
 
 	/// <summary>
-	/// Real coins as a screen's coin label shows them.
+	/// What a coin label that showed labelBefore when the gold was goldBefore shows once it follows the gold.
 	/// </summary>
-	public static string coins()
+	public static string coinsAfter(string labelBefore, int goldBefore)
 	{
-		return (LocalDB.gold - LocalDB.SALT).ToString();
+		return (int.Parse(labelBefore) + LocalDB.gold - goldBefore).ToString();
 	}
 
 	/// <summary>
@@ -59,6 +59,8 @@ public static class Menu
 	public static void assertPaidPurchases()
 	{
 		UnityFacade.instance().answerPaid = true;
+		string coins = Fixture.find<Transform>("Coin").Find("Text").GetComponent<UILabel>().text;
+		int start = LocalDB.gold;
 		// gold, magnets, shields, missiles
 		int[,] adds = { { 2000, 3, 3, 0 }, { 0, 5, 5, 5 }, { 10000, 0, 10, 10 }, { 20000, 20, 0, 20 } };
 		for (int id = 0; id < 4; id++)
@@ -88,7 +90,7 @@ public static class Menu
 		Fixture.click("Buy");
 		Assert.True(LocalDB.vipState);
 		Fixture.click("Back");
-		Assert.Equal(coins(), Fixture.find<Transform>("Coin").Find("Text").GetComponent<UILabel>().text);
+		Assert.Equal(coinsAfter(coins, start), Fixture.find<Transform>("Coin").Find("Text").GetComponent<UILabel>().text);
 	}
 }
 

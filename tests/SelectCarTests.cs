@@ -67,6 +67,8 @@ public class SelectCarTests
 	public void buyCarTakesItsPriceAndSelectsItOrOpensGoldNotEnough()
 	{
 		carScreen();
+		string coins = Menu.text("CarUI", "Coin/Text");
+		int start = LocalDB.gold;
 		LocalDB.updateGold(2 * (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT));
 		int gold = LocalDB.gold;
 		browse("Right");
@@ -74,7 +76,7 @@ public class SelectCarTests
 		Assert.True(LocalDB.carUnlocked[1]);
 		Assert.Equal(1, LocalDB.curCarIdx);
 		Assert.Equal(gold - (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT), LocalDB.gold);
-		Assert.Equal(Menu.coins(), Menu.text("CarUI", "Coin/Text"));
+		Assert.Equal(Menu.coinsAfter(coins, start), Menu.text("CarUI", "Coin/Text"));
 		Assert.True(on("PlayButton"));
 		Assert.True(Menu.logged("sdk buyCar 1 " + (Global.CAR_GOLD_PRICE[1] - LocalDB.SALT)));
 
