@@ -12,9 +12,4 @@ public static class GoKitTweenExtensions
 	{
 		return Go.to(self, duration, new GoTweenConfig().localPosition(end, relative));
 	}
-
-	public static GoTween positionTo(this Transform self, float duration, Vector3 end, bool relative = false)
-	{
-		return Go.to(self, duration, new GoTweenConfig().position(end, relative));
-	}
 }

@@ -28,7 +28,6 @@ public class GoTween : AbstractGoTween
 		this.duration = duration;
 		trans = (Transform)target;
 		properties = config.properties;
-		onCompleteHandler = config.onCompleteHandler;
 		foreach (GoTweenProperty p in properties)
 			p.prepare(trans);
 	}

@@ -12,7 +12,6 @@ public class GoTweenConfig
 {
 	internal List<GoTweenProperty> properties = new List<GoTweenProperty>();
 	internal GoUpdateType updateType = GoUpdateType.Update;
-	internal Action<AbstractGoTween> onCompleteHandler;
 
 	public GoTweenConfig position(Vector3 end, bool relative = false)
 	{
@@ -43,12 +42,6 @@ public class GoTweenConfig
 	public GoTweenConfig setUpdateType(GoUpdateType type)
 	{
 		updateType = type;
-		return this;
-	}
-
-	public GoTweenConfig onComplete(Action<AbstractGoTween> handler)
-	{
-		onCompleteHandler = handler;
 		return this;
 	}
 

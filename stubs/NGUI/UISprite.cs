@@ -1,9 +1,8 @@
-// Small replacement for the NGUI widget library: a sprite that holds its name, color, alpha and fill.
+// Small replacement for the NGUI widget library: a sprite that holds its color, alpha and fill.
 using UnityEngine;
 
 public class UISprite : MonoBehaviour
 {
-	public string spriteName = "";
 	public Color color = Color.white;
 	public float fillAmount = 1f;
 

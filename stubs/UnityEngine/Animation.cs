@@ -113,7 +113,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (string f in fired) {
-				SendMessage(f);
+				gameObject.SendMessage(f);
 			}
 		}
 

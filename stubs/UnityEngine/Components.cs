@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse }
 
 	public class Component : Object {
 		internal bool awoken;
@@ -17,18 +17,9 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public Camera camera { get { return gameObject.camera; } }
 
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
-		}
-
-		public T GetComponentInChildren<T>() {
-			return gameObject.GetComponentInChildren<T>();
-		}
-
-		public void SendMessage(string methodName) {
-			gameObject.SendMessage(methodName);
 		}
 	}
 
@@ -76,11 +67,10 @@ namespace UnityEngine {
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
 
+		/// <summary>Only impulses are used: the velocity changes by the force (mass 1).</summary>
 		public void AddForce(Vector3 force, ForceMode mode) {
-			velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+			velocity += force;
 		}
 	}
 

@@ -6,7 +6,6 @@ namespace UnityEngine {
 
 	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
-		internal bool keep;                  // DontDestroyOnLoad
 		internal Func<GameObject> prefab;    // set on a prefab template: the builder Instantiate runs
 		bool self = true;
 
@@ -56,23 +55,10 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		/// <summary>This object first, then its children depth first; active objects only.</summary>
-		public T GetComponentInChildren<T>() {
-			if (!activeInHierarchy) {
-				return default(T);
-			}
-			T found = GetComponent<T>();
-			for (int i = 0; found == null && i < transform.childCount; i++) {
-				found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-			}
-			return found;
-		}
-
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		/// <summary>Calls the method of that name on every MonoBehaviour here, enabled or not.</summary>
 		public void SendMessage(string methodName) {

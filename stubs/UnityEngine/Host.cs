@@ -36,7 +36,7 @@ namespace UnityEngine {
 			templates.Remove(path);
 		}
 
-		/// <summary>Destroys the scene's objects (not DontDestroyOnLoad ones), runs the builder,
+		/// <summary>Destroys the scene's objects, runs the builder,
 		/// then the Awakes, then the pending Starts.</summary>
 		public static void LoadScene(string name) {
 			Action build;
@@ -48,7 +48,7 @@ namespace UnityEngine {
 				sceneUnloading();
 			}
 			foreach (GameObject go in live.ToArray()) {
-				if (go.transform.parent == null && !go.keep) {
+				if (go.transform.parent == null) {
 					destroy(go);
 				}
 			}

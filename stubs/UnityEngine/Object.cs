@@ -15,11 +15,6 @@ namespace UnityEngine {
 			Host.destroy(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object obj) {
-			GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
-			go.transform.root.gameObject.keep = true;
-		}
-
 		/// <summary>Builds a new live copy of a prefab template (see Host.RegisterPrefab).</summary>
 		public static Object Instantiate(Object original) {
 			return Host.build(((GameObject)original).prefab);
@@ -45,9 +40,5 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute {
 	}
 }

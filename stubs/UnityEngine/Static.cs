@@ -9,8 +9,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get; internal set; }
-		/// <summary>Inside FixedUpdate the engine answers fixedDeltaTime.</summary>
-		public static float deltaTime { get { return fixedDeltaTime; } }
 	}
 
 	public static class Application {
@@ -63,7 +61,6 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Host.log("" + message); }
-		public static void LogWarning(object message) { Host.log("Warning: " + message); }
 		public static void LogError(object message) { Host.log("Error: " + message); }
 	}
 
