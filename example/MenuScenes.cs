@@ -7,7 +7,8 @@ public static class MenuScenes
 	public static void buildMainMenu()
 	{
 		camera();
-		audio();
+		// The level table: the same clicks as the main menu's, and the lottery's sounds it lacks.
+		audio(typeof(Global.SelectLevelSound));
 		MainMenu menu = node(null, "MainMenu").gameObject.AddComponent<MainMenu>();
 		foreach (string name in new[] { "PlayBtn", "Setting", "MoreGame", "About", "TuiChu" })
 		{
@@ -26,7 +27,7 @@ public static class MenuScenes
 	public static void buildSelectCar()
 	{
 		camera();
-		audio();
+		audio(typeof(Global.SelectCarSound));
 		SelectCar sel = node(null, "SelectCar").gameObject.AddComponent<SelectCar>();
 		sel.carPort = carPort();
 		sel.carPoint = node(null, "CarPoint");
@@ -99,7 +100,7 @@ public static class MenuScenes
 	public static void buildSelectLevel()
 	{
 		camera();
-		audio();
+		audio(typeof(Global.SelectLevelSound));
 		SelectLevel sel = node(null, "SelectLevel").gameObject.AddComponent<SelectLevel>();
 		Action click = sel.OnClick;
 		foreach (string name in new[] { "Left", "Right", "Back", "Libao" })
@@ -198,9 +199,16 @@ public static class MenuScenes
 		cam.AddComponent<Camera>();
 	}
 
-	public static void audio()
+	/// <summary>
+	/// The scene's AudioPlayer with its sound clips: the race's by default, else the named table.
+	/// </summary>
+	public static void audio(Type sounds = null)
 	{
-		node(null, "AudioPlayer").gameObject.AddComponent<AudioPlayer>();
+		AudioPlayer player = node(null, "AudioPlayer").gameObject.AddComponent<AudioPlayer>();
+		if (sounds != null)
+		{
+			player.sounds = Enum.GetNames(sounds);
+		}
 	}
 
 	/// <summary>

@@ -2,14 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Plays the game's sounds (Global.GameSound ids) and music (Global.GameMusic ids). Without audio
-/// clips, playing is logged.
+/// Plays the numbered sound clips and music the scene gave it (the race's Global.GameSound, a menu's
+/// own sound table). Without audio clips, playing is logged by the clip's name.
 /// </summary>
 public class AudioPlayer : MonoBehaviour {
 	public static AudioPlayer instance;
 
+	public string[] sounds = System.Enum.GetNames(typeof(Global.GameSound));
+
 	private HashSet<int> playingSounds = new HashSet<int>();
-	private int playingMusic = -1;
 
 	void Awake() {
 		instance = this;
@@ -17,17 +18,16 @@ public class AudioPlayer : MonoBehaviour {
 
 	public void playSound(int id) {
 		playingSounds.Add(id);
-		Debug.Log("sound " + (Global.GameSound)id);
+		Debug.Log("sound " + sounds[id]);
 	}
 
 	public void stopSound(int id) {
 		if (playingSounds.Remove(id)) {
-			Debug.Log("stop sound " + (Global.GameSound)id);
+			Debug.Log("stop sound " + sounds[id]);
 		}
 	}
 
 	public void playMusic(int id) {
-		playingMusic = id;
-		Debug.Log("music " + (Global.GameMusic)id);
+		Debug.Log("music " + id);
 	}
 }
