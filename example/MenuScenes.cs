@@ -10,13 +10,15 @@ public static class MenuScenes
 		// The level table: the same clicks as the main menu's, and the lottery's sounds it lacks.
 		audio(typeof(Global.SelectLevelSound));
 		MainMenu menu = node(null, "MainMenu").gameObject.AddComponent<MainMenu>();
-		foreach (string name in new[] { "PlayBtn", "Setting", "MoreGame", "About", "TuiChu" })
+		foreach (string name in new[] { "PlayBtn", "Setting", "MoreGame", "About", "TuiChu", "Lottery" })
 		{
 			button(menu.transform, name, menu.OnClick);
 		}
 
 		Transform popup = popupRoot();
-		popupOf<SettingDlg>(popup, "Setting");
+		SettingDlg setting = popupOf<SettingDlg>(popup, "Setting");
+		button(setting.transform, Global.SOUND, setting.OnClick);
+		button(setting.transform, Global.MUSIC, setting.OnClick);
 		node(popupOf<LoginRewardDlg>(popup, "Everyday").transform, "VIP");
 		vip(popup);
 		popupOf<GoldNoEnough>(popup, "GoldNotEnough");

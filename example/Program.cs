@@ -33,6 +33,10 @@ public class Program
 			{
 				Console.WriteLine("error: " + e);
 			}
+			if (Host.quit)
+			{
+				break;
+			}
 		}
 		// As the engine does on quit: the save data is written out.
 		PlayerPrefs.Save();
@@ -79,21 +83,41 @@ public class Program
 	}
 
 	/// <summary>
-	/// Touches the active button of that name; one in a shown popup comes first, as it lies on top.
+	/// Taps the active button of that name; one in a shown popup comes first, as it lies on top. A tap
+	/// presses the mouse at the button for a step and releases it for a step, then the button clicks.
 	/// </summary>
 	public static bool click(string name)
 	{
 		List<GameObject> found = Host.objects.Where(go => go.name == name && go.activeInHierarchy
-			&& go.GetComponent<UIEventTrigger>() != null).ToList();
+			&& go.GetComponent<UIEventTrigger>() != null && !covered(go)).ToList();
 		if (found.Count == 0)
 		{
 			Console.WriteLine("no active button " + name);
 			return false;
 		}
 		GameObject button = found.LastOrDefault(inPopup) ?? found[0];
+		// The UI lays out 854x480 around its centre, scaled to the screen.
+		Vector3 at = button.transform.position;
+		float x = (427 + at.x) * Screen.width / 854f, y = (240 + at.y) * Screen.height / 480f;
+		Host.SetMouse(x, y, true);
+		step(1);
+		Host.SetMouse(x, y, false);
+		step(1);
 		bool done = UICamera.click(button);
 		Console.WriteLine((done ? "clicked " : "ignored (collider off) ") + path(button.transform));
 		return done;
+	}
+
+	/// <summary>
+	/// A level button b_s of a page whose scene lock (ScrollLevel/Lock/Level b) is shown: the lock lies
+	/// over it and takes the tap.
+	/// </summary>
+	static bool covered(GameObject button)
+	{
+		Transform levels = button.transform.parent;
+		Transform sceneLock = levels == null || levels.name != "levels" ? null
+			: levels.parent.Find("Lock/Level" + button.name.Split('_')[0]);
+		return sceneLock != null && sceneLock.gameObject.activeInHierarchy;
 	}
 
 	static bool inPopup(GameObject go)

@@ -83,6 +83,10 @@ public class MainMenu : MonoBehaviour {
             case "TuiChu":
                 UnityFacade.instance().quit();
                 break;
+            case "Lottery":
+                LotteryDlg.fromId = (int)Global.MsgType.PopMainMenu;
+                Facade.Instance.SendNotification((int)Global.MsgType.PopLottery);
+                break;
         }
     }
 

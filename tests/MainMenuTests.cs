@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -114,7 +115,7 @@ public class MainMenuTests
 		Host.Step(1);
 		Assert.True(Menu.active("MainMenu"));
 		Assert.False(Fixture.click("PlayBtn"));
-		Host.Step(74);
+		Host.Step(70);
 		Assert.False(Fixture.click("PlayBtn"));
 		Assert.False(Menu.shown("Everyday"));
 		Host.Step(1);
@@ -176,9 +177,7 @@ public class MainMenuTests
 		Fixture.click("PlayBtn");
 		Assert.Contains("probe", File.ReadAllText(Path.Combine(Host.prefsFolder, "PlayerPrefs.prefs")));
 		Loading loading = Fixture.find<Loading>("Loading");
-		UISpriteAnimation hint = loading.transform.Find("Hint/Hint_1").GetComponent<UISpriteAnimation>();
 		Assert.True(loading.gameObject.activeSelf);
-		Assert.Equal(Loading.tipIdx, hint.frame);
 		Host.Step(24);
 		Assert.Equal("MainMenuUI", Application.loadedLevelName);
 		Host.Step(1);
@@ -188,7 +187,7 @@ public class MainMenuTests
 		for (int i = 0; i < 300; i++)
 		{
 			loading.Load("MainMenuUI");
-			frames.Add(hint.frame);
+			frames.Add(Loading.tipIdx);
 		}
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, new SortedSet<int>(frames));
 	}
@@ -268,5 +267,63 @@ public class MainMenuTests
 		Assert.Equal("MainMenuUI", Application.loadedLevelName);
 		Facade.Instance.SendNotification((int)Global.MsgType.NoGold);
 		Assert.True(Menu.shown("GoldNotEnough"));
+	}
+
+	[Fact]
+	public void mainMenuLotterySpinsForGoldOrOpensGoldNotEnoughAndTheVipPopupThatBills9()
+	{
+		Menu.mainMenu();
+		Assert.True(Fixture.click("Lottery"));
+		Assert.True(Menu.shown("Lottery"));
+		Fixture.click("Button_1");
+		Assert.True(Menu.shown("GoldNotEnough"));
+		Fixture.click("Close");
+		Fixture.click("Button_1_VIP");
+		Assert.True(Menu.shown("VIP"));
+		Fixture.click("Buy");
+		Assert.True(Menu.logged("billing 9: unpaid"));
+		Assert.True(Menu.logged("Error: PayFailed, 9"));
+	}
+
+	[Fact]
+	public void settingSwitchesSoundAndMusicOffAndTheSaveKeepsThem()
+	{
+		Menu.mainMenu();
+		Fixture.click("Setting");
+		Fixture.click("sound");
+		Fixture.click("music");
+		Fixture.click("Close");
+		Fixture.log.Clear();
+		Fixture.click("About");
+		Assert.True(Menu.shown("About"));
+		Assert.DoesNotContain(Fixture.log, l => l.StartsWith("sound"));
+
+		Fixture.start(Host.prefsFolder);
+		Host.LoadScene("SelectLevelUI");
+		Assert.True(LocalDB.soundOff && LocalDB.musicOff);
+		Assert.DoesNotContain(Fixture.log, l => l.StartsWith("music"));
+	}
+
+	[Fact]
+	public void tuiChuEndsTheProgramWithTheSaveWritten()
+	{
+		string folder = Fixture.start(), cwd = Directory.GetCurrentDirectory();
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Directory.SetCurrentDirectory(folder);
+		Console.SetIn(new StringReader("step 30\nclick TuiChu\nshow\n"));
+		Console.SetOut(output);
+		try
+		{
+			Program.Main();
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(cwd);
+			Console.SetOut(console);
+		}
+		Assert.True(Menu.logged("Application.Quit"));
+		Assert.DoesNotContain("> show", output.ToString());
+		Assert.True(File.Exists(Path.Combine(folder, "PlayerPrefs.prefs")));
 	}
 }

@@ -49,6 +49,7 @@ public class RaceTests
 		Host.SetMouse(400 + (x - car.position.x) / LocalDB.mouseMoveRatio, 240, true);
 		Host.Step();
 		Host.SetMouse(0, 240, false);
+		Host.Step();
 	}
 
 	/// <summary>
@@ -104,10 +105,10 @@ public class RaceTests
 		Animation anim = boss.animation;
 		int attacks = 0;
 		bool attacking = false;
-		for (int i = 0; i < 3000 && !anim.IsPlaying("die"); i++)
+		for (int i = 0; i < 3000 && !anim["die"].enabled; i++)
 		{
 			Host.Step();
-			bool now = anim.IsPlaying("ballAttack") || anim.IsPlaying("jumpAttack");
+			bool now = anim["ballAttack"].enabled || anim["jumpAttack"].enabled;
 			if (now && !attacking)
 			{
 				attacks++;
@@ -153,7 +154,7 @@ public class RaceTests
 		driveTo(195);
 		Assert.Equal(PlayerCar.initMaxSpeed * 1.5f, Game.carSpeed);
 		driveTo(205);
-		Random.seed = 5;	// the rand tool gives a missile
+		Random.rng = new System.Random(5);	// the rand tool gives a missile
 		driveTo(225);
 		Assert.Equal(missiles + 1, LocalDB.missileCount);
 		Assert.Equal((missiles + 1).ToString(), label("Missile/Num"));
@@ -164,11 +165,11 @@ public class RaceTests
 		driveTo(285);
 		Assert.True(PlayerCar.snowBallState);
 		Animation gate = item("Gate").animation;
-		Assert.False(gate.IsPlaying("Open"));
+		Assert.False(gate["Open"].enabled);
 		driveTo(325);
 		Host.Step();
 		Assert.Equal(new[] { item("Gate").id }, Game.instance.switchItemsId);
-		Assert.True(gate.IsPlaying("Open"));
+		Assert.True(gate["Open"].enabled);
 		Assert.Equal(1f, gate["Open"].speed);
 	}
 
@@ -209,9 +210,9 @@ public class RaceTests
 		Assert.NotEqual(0.3f, fork.animation["Drop"].speed);
 		driveTo(fork.transform.position.z - fork.triggerDis + 2f);
 		Assert.Equal(0.3f, fork.animation["Drop"].speed);
-		Assert.True(fork.animation.IsPlaying("Drop"));
+		Assert.True(fork.animation["Drop"].enabled);
 		driveTo(item("Pencil").transform.position.z - item("Pencil").triggerDis + 2f);
-		Assert.True(pencil.IsPlaying("Roll"));
+		Assert.True(pencil["Roll"].enabled);
 		Assert.Contains("sound Pencil", Fixture.log);
 
 		int lives = PlayerCar.instance.lives;
@@ -296,11 +297,11 @@ public class RaceTests
 		Item bullet = shoot(Global.BULLET_NAME, obstacle.transform);
 		Host.Step();
 		Assert.False(bullet.gameObject.activeSelf);
-		Assert.Equal(Color.red, body.GetColor("_TintColor"));
+		Assert.Equal(Color.red, body.colors["_TintColor"]);
 		Host.Step(3);
-		Assert.Equal(Color.red, body.GetColor("_TintColor"));
+		Assert.Equal(Color.red, body.colors["_TintColor"]);
 		Host.Step(2);
-		Assert.Equal(Color.white, body.GetColor("_TintColor"));
+		Assert.Equal(Color.white, body.colors["_TintColor"]);
 		Assert.True(obstacle.gameObject.activeSelf);
 
 		Assert.Same(bullet, shoot(Global.BULLET_NAME, obstacle.transform));
@@ -329,7 +330,7 @@ public class RaceTests
 		LocalDB.updateWeaponUnlocked(1, true);
 		LocalDB.updateWeaponLevel(1, 4);
 		LocalDB.updateMaxSubLevel(9);
-		Random.seed = 1;
+		Random.rng = new System.Random(1);
 		race(0, 9);
 		Boss1 boss = Fixture.find<Boss1>("Boss1");
 		UISprite bar = Fixture.find<UISprite>("Life");
@@ -403,7 +404,8 @@ public class RaceTests
 		Assert.True(shown("Missile/Tip"));
 		Assert.Equal(car.position.x, boss.transform.position.x);
 		Host.Step(300);
-		Assert.False(boss.transform.Find("Body").animation.isPlaying);
+		Animation body = boss.transform.Find("Body").animation;
+		Assert.False(body["OpenWeapon"].enabled || body["TurnBack"].enabled);
 
 		Fixture.click("Missile");
 		Assert.False(shown("Missile/Tip"));
@@ -419,7 +421,7 @@ public class RaceTests
 	public void bossDropsInChasesAndDiesAfterSixAttacksUntilABossWasKilledThenFive()
 	{
 		string folder = Fixture.start();
-		Random.seed = 1;
+		Random.rng = new System.Random(1);
 		race(0, 0);
 		Boss boss = Game.instance.boss;
 		for (int i = 0; i < 400 && !boss.enabled; i++)
@@ -483,7 +485,7 @@ public class RaceTests
 		Assert.False(shown("Progress"));
 		Assert.Contains("sound Failed", Fixture.log);
 		Assert.Contains("sdk exitLevelByFailed 1_3", Fixture.log);
-		Random.seed = 2;	// no gift bag
+		Random.rng = new System.Random(2);	// no gift bag
 		Assert.True(Fixture.click("Close"));
 		Assert.Equal(Global.SELECT_LEVEL_SCENE, Application.loadedLevelName);
 		Assert.Contains("sdk afterFailed Return", Fixture.log);
@@ -491,7 +493,7 @@ public class RaceTests
 		Fixture.start(folder);
 		race(1, 3);
 		crash();
-		Random.seed = 1;	// the gift bag
+		Random.rng = new System.Random(1);	// the gift bag
 		Fixture.click("Close");
 		Assert.False(Fixture.find<FailedDlg>("FailedDlg").gameObject.activeSelf);
 		Transform gift = Fixture.find<GiftBagDlg>("GiftBag").transform;

@@ -126,7 +126,7 @@ public class SelectCarTests
 		Fixture.click("Weapon");
 		Assert.True(Menu.active("WeaponUI"));
 		Assert.False(Menu.active("CarUI"));
-		Host.Step(24);
+		Host.Step(22);
 		Assert.NotEqual(weaponPoint.position, port.position);
 		Fixture.click("WeaponBack");
 		Assert.True(Menu.active("WeaponUI"));

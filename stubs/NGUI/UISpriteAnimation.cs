@@ -9,10 +9,6 @@ public class UISpriteAnimation : MonoBehaviour
 	private int frames;
 	private int curFrame;
 
-	public int frame {
-		get { return curFrame; }
-	}
-
 	public void RebuildSpriteList()
 	{
 		frames = frameCount;

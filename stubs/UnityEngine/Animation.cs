@@ -60,13 +60,6 @@ namespace UnityEngine {
 			states.Add(new AnimationState { clip = clip, name = newName });
 		}
 
-		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
-
-		public bool IsPlaying(string name) {
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public bool Play() {
 			return Play(defaultClip.name);
 		}

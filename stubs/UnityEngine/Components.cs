@@ -96,7 +96,7 @@ namespace UnityEngine {
 	}
 
 	public class Material : Object {
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		internal readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material() {
 		}
@@ -106,15 +106,8 @@ namespace UnityEngine {
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
 		public void SetColor(string propertyName, Color color) {
 			colors[propertyName] = color;
-		}
-
-		public Color GetColor(string propertyName) {
-			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : Color.white;
 		}
 	}
 

@@ -23,6 +23,8 @@ namespace UnityEngine {
 
 		public static Action<string> log = Console.WriteLine;
 		public static string prefsFolder = ".";
+		/// <summary>Set by Application.Quit: the player ends.</summary>
+		public static bool quit { get; internal set; }
 
 		/// <summary>Every live object (a copy; prefab templates are not in it).</summary>
 		public static IEnumerable<GameObject> objects { get { return live.ToArray(); } }
@@ -125,6 +127,7 @@ namespace UnityEngine {
 			building = 0;
 			stepping = false;
 			pendingLevel = null;
+			quit = false;
 			Time.time = 0;
 			Application.loadedLevelName = "";
 			Input.mousePosition = Vector3.zero;

@@ -112,16 +112,11 @@ namespace UnityEngine {
 	public static class Mathf {
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 	}
 
 	public static class Random {
-		static System.Random rng = new System.Random();
-
-		/// <summary>Reseeds the generator (for repeatable runs).</summary>
-		public static int seed { set { rng = new System.Random(value); } }
+		internal static System.Random rng = new System.Random();
 
 		/// <summary>0 to 1, both included.</summary>
 		public static float value { get { return rng.Next(16777217) / 16777216f; } }

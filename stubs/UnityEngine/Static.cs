@@ -14,7 +14,6 @@ namespace UnityEngine {
 	public static class Application {
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isPlaying { get { return true; } }
 
 		/// <summary>Deferred to the end of the current step when called inside Host.Step.</summary>
 		public static void LoadLevel(string name) {
@@ -23,6 +22,7 @@ namespace UnityEngine {
 
 		public static void Quit() {
 			Host.log("Application.Quit");
+			Host.quit = true;
 		}
 
 		public static void OpenURL(string url) {
