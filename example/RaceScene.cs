@@ -48,33 +48,43 @@ public static class RaceScene
 		game.road.position = new Vector3(0, 0, BOSS_Z);
 
 		List<Item> items = new List<Item>();
-		items.Add(item<Item>("Sugar", Item.ITEM_TYPE.SUGAR, 0, 100));
+		// The switch opens the gate across the middle of the road: its Open clip lifts it clear.
+		Item sw = item<Item>("Switch", Item.ITEM_TYPE.SWITCH, 0, 60);
+		sw.id = 1;
+		items.Add(sw);
+		Item gate = item<Item>("Gate", Item.ITEM_TYPE.GATE, 0, 110);
+		gate.GetComponent<BoxCollider>().size = new Vector3(10, 2, 2);
+		gate.id = 1;
+		items.Add(animated(gate, "Open", 0.25f, new Vector3(0, 4, 0)));
 		items.Add(item<Item>("Coin", Item.ITEM_TYPE.COIN, 0, 130));
 		items.Add(item<Item>("Letter", Item.ITEM_TYPE.LETTER, 0, 160));
 		items.Add(item<Item>("Speed", Item.ITEM_TYPE.SPEED, 0, 190));
 		items.Add(item<Item>("RandTool", Item.ITEM_TYPE.RAND_TOOL, 0, 220));
 		items.Add(item<Item>("Gum", Item.ITEM_TYPE.GUM, 0, 250));
 		items.Add(item<Item>("SnowMan", Item.ITEM_TYPE.SNOW_MAN, 0, 280));
-		Item sw = item<Item>("Switch", Item.ITEM_TYPE.SWITCH, 0, 320);
-		sw.id = 1;
-		items.Add(sw);
-		// The hurting items stand beside the car's lane: a car driving straight passes them.
-		Item gate = animated(item<Item>("Gate", Item.ITEM_TYPE.GATE, 8, 360), "Open", 1f);
-		gate.id = 1;
-		items.Add(gate);
-		items.Add(animated(item<Item>("Fork", Item.ITEM_TYPE.FORK, -8, 400), "Drop", 1f));
-		items.Add(animated(item<Item>("Pencil", Item.ITEM_TYPE.PENCIL, 8, 440), "Roll", 1f));
+		// The level's sugars on the car's lane.
+		for (int i = 0; i < Global.LEVEL_SUGAR_COUNT[SelectLevel.curBigLevel * 10 + SelectLevel.curSubLevel]; i++)
+		{
+			items.Add(item<Item>("Sugar", Item.ITEM_TYPE.SUGAR, 0, 95 + 10 * i));
+		}
+		// The other hurting items stand or roll beside the car's lane; the gyro crosses it. The fork
+		// hangs above the road and drops when the car comes within its trigger distance.
+		Item fork = item<Item>("Fork", Item.ITEM_TYPE.FORK, -8, 400);
+		fork.transform.position = new Vector3(-8, 6, 400);
+		fork.triggerDis = 300f;
+		items.Add(animated(fork, "Drop", 0.5f, new Vector3(0, -6, 0)));
+		items.Add(animated(item<Item>("Pencil", Item.ITEM_TYPE.PENCIL, 8, 440), "Roll", 1f, Vector3.zero));
 		for (int i = 1; i <= 3; i++)
 		{
-			Item obstacle = item<Item>("Obstacle" + i, Item.ITEM_TYPE.OBSTACLE, i % 2 == 1 ? -8 : 8, 440 + 40 * i);
-			obstacle.isBlock = true;
-			// Its Body turns red when shot.
-			obstacle.hurtParts = new Transform[] { MenuScenes.node(obstacle.transform, "Body") };
-			obstacle.hurtParts[0].gameObject.AddComponent<Renderer>();
-			items.Add(obstacle);
+			items.Add(hurtable("Obstacle" + i, i % 2 == 1 ? -8 : 8, 440 + 40 * i));
 		}
+		items.Add(rolling("RunBall", Item.ITEM_TYPE.RUN_BALL, -4, 650));
+		items.Add(rolling("SnowBall", Item.ITEM_TYPE.SNOW_BALL, 4, 700));
+		items.Add(item<Item>("Gyro", Item.ITEM_TYPE.GYRO, 8, 750));
 		if (SelectLevel.curSubLevel == 4 || SelectLevel.curSubLevel == 9)
 		{
+			// On the car's lane, where its shots reach once it fights Boss1.
+			items.Add(hurtable("Target", 0, 700));
 			items.Add(boss1());
 		}
 		else
@@ -125,11 +135,35 @@ public static class RaceScene
 	}
 
 	/// <summary>
-	/// Gives the item its default clip (fork, pencil, gate).
+	/// A blocking obstacle whose Body turns red when shot.
 	/// </summary>
-	static Item animated(Item it, string clip, float length)
+	static Item hurtable(string name, float x, float z)
 	{
-		it.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = clip, length = length };
+		Item obstacle = item<Item>(name, Item.ITEM_TYPE.OBSTACLE, x, z);
+		obstacle.isBlock = true;
+		obstacle.hurtParts = new Transform[] { MenuScenes.node(obstacle.transform, "Body") };
+		obstacle.hurtParts[0].gameObject.AddComponent<Renderer>();
+		return obstacle;
+	}
+
+	/// <summary>
+	/// A ball rolling toward the car, its Body turning; the snowball hurts the car it touches.
+	/// </summary>
+	static Item rolling(string name, Item.ITEM_TYPE type, float x, float z)
+	{
+		Item ball = item<Item>(name, type, x, z);
+		ball.isBlock = type == Item.ITEM_TYPE.SNOW_BALL;
+		MenuScenes.node(ball.transform, "Body").gameObject.AddComponent<Renderer>();
+		return ball;
+	}
+
+	/// <summary>
+	/// Gives the item its default clip (fork, pencil, gate); a clip that moves the item holds its end.
+	/// </summary>
+	static Item animated(Item it, string clip, float length, Vector3 move)
+	{
+		it.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = clip, length = length, localMove = move,
+			wrapMode = move == Vector3.zero ? WrapMode.Once : WrapMode.ClampForever };
 		return it;
 	}
 
@@ -196,21 +230,26 @@ public static class RaceScene
 
 	/// <summary>
 	/// BigMouth or BigCookie, off until Game starts it: its clips call back at the ends of the ready
-	/// and attack moves, at the jump's top and, for BigCookie, when the ball leaves the hand.
+	/// and attack moves, at the jump's top and, for BigCookie, when the ball leaves the hand. It runs
+	/// close behind the car and stops chasing for 0.15 s before an attack (BigCookie plays its ready
+	/// clips faster); the short jump lands on the car, the balls roll back at it from ahead of it,
+	/// BigMouth's at its height, BigCookie's falling through it. A car steered aside is missed.
 	/// </summary>
 	static Boss boss(Boss.BOSS_TYPE type)
 	{
 		Transform root = MenuScenes.node(null, type.ToString());
 		root.position = new Vector3(0, 0, BOSS_Z);
-		itemOn<Item>(root.gameObject, type == Boss.BOSS_TYPE.BigMouth ? Item.ITEM_TYPE.BIG_MOUTH : Item.ITEM_TYPE.BIG_COOKIE, new Vector3(10, 10, 6));
+		itemOn<Item>(root.gameObject, type == Boss.BOSS_TYPE.BigMouth ? Item.ITEM_TYPE.BIG_MOUTH : Item.ITEM_TYPE.BIG_COOKIE, new Vector3(8, 10, 6));
+		bool cookie = type == Boss.BOSS_TYPE.BigCookie;
+		float readyJump = cookie ? 0.27f : 0.15f, readyBall = cookie ? 0.3f : 0.15f;
 		AnimationClip run = clip("run", 1f);
 		run.wrapMode = WrapMode.Loop;
 		clips(root.gameObject,
 			run,
-			clip("readyJump", 0.8f, 0.8f, "readyAttackOver"),
-			clip("jumpAttack", 0.6f, 0.3f, "jumpMaxOver", 0.6f, "attackOver"),
-			clip("readyBall", 1f, 1f, "readyAttackOver"),
-			type == Boss.BOSS_TYPE.BigCookie
+			clip("readyJump", readyJump, readyJump, "readyAttackOver"),
+			clip("jumpAttack", 0.35f, 0.15f, "jumpMaxOver", 0.35f, "attackOver"),
+			clip("readyBall", readyBall, readyBall, "readyAttackOver"),
+			cookie
 				? clip("ballAttack", 1f, 0.4f, "cookieBossThrowBall", 1f, "attackOver")
 				: clip("ballAttack", 1f, 1f, "attackOver"),
 			clip("die", 2.5f));
@@ -220,9 +259,9 @@ public static class RaceScene
 		Boss b = root.gameObject.AddComponent<Boss>();
 		b.bossType = type;
 		// Close enough behind the car to be seen, with the camera further back.
-		b.normalDis = 30f;
+		b.normalDis = 15f;
 		b.ballPosTrans = MenuScenes.node(root, "BallPos");
-		b.ballPosTrans.localPosition = new Vector3(0, 6, 3);
+		b.ballPosTrans.localPosition = new Vector3(1, cookie ? 3.5f : 1.5f, 48);
 		b.enabled = false;
 		return b;
 	}
@@ -316,7 +355,8 @@ public static class RaceScene
 	static GameObject bullet()
 	{
 		GameObject go = new GameObject(Global.BULLET_NAME);
-		itemOn<Item>(go, Item.ITEM_TYPE.OBSTACLE, new Vector3(0.5f, 0.5f, 2));
+		// Long enough not to step past a 2-unit item between two steps.
+		itemOn<Item>(go, Item.ITEM_TYPE.OBSTACLE, new Vector3(0.5f, 0.5f, 4));
 		go.AddComponent<Bullet>();
 		return go;
 	}
@@ -324,7 +364,8 @@ public static class RaceScene
 	static GameObject missile()
 	{
 		GameObject go = new GameObject(Global.MISSILE_NAME);
-		itemOn<Item>(go, Item.ITEM_TYPE.OBSTACLE, new Vector3(1, 1, 3));
+		// Long enough not to step past a 2-unit item between two steps, like the bullet.
+		itemOn<Item>(go, Item.ITEM_TYPE.OBSTACLE, new Vector3(1, 1, 5));
 		go.AddComponent<Missile>();
 		return go;
 	}

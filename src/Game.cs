@@ -79,6 +79,11 @@ public class Game : MonoBehaviour
 		for (int i = items.Count - 1; i >= 0; i--)
 		{
 			item = items[i];
+			// The Boss steps the balls it throws itself.
+			if (boss != null && System.Array.IndexOf(Global.BOSS_BULLET, item.name) >= 0)
+			{
+				continue;
+			}
 			if (item.checkHit(camZ))
 			{
 				recycleItem(item);
@@ -120,8 +125,7 @@ public class Game : MonoBehaviour
 
 	/// <summary>
 	/// Takes a handed-out item off the track: it is hidden, no longer stepped and, with toPool, kept
-	/// for getItem. An item already recycled is left alone, so owners that also step their items
-	/// (Boss with its balls) may recycle them too.
+	/// for getItem. An item already recycled is left alone.
 	/// </summary>
 	public void recycleItem(Item item, bool toPool = true)
 	{

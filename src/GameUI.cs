@@ -107,7 +107,7 @@ public class GameUI : MonoBehaviour
 					missileTip.SetActive(false);
 					Item missile = Game.instance.getItem(Global.MISSILE_NAME);
 					Vector3 pos = PlayerCar.instance.trans.position;
-					missile.reset(0, 0f, pos.x, pos.y + 3f, pos.z + 5f, 0f, 0f, 0f, 1f, 1f, 1f);
+					missile.reset(0, 0f, pos.x, pos.y + 1.5f, pos.z + 5f, 0f, 0f, 0f, 1f, 1f, 1f);
 				}
 				break;
 		}
@@ -166,8 +166,16 @@ public class GameUI : MonoBehaviour
 		}, true);
 	}
 
+	/// <summary>
+	/// The tip waits for a missile to be fired: with none left, it gives one.
+	/// </summary>
 	public void showMissileTip()
 	{
+		if (LocalDB.missileCount <= 0)
+		{
+			LocalDB.updateMissile(1);
+			updateMissileCount();
+		}
 		missileTipState = true;
 		missileTip.SetActive(true);
 	}

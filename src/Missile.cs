@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The missile fired from the race UI, on a pooled "Missile" item. It flies ahead above the
-/// bullets' height, toward the boss the car is fighting; what it hits calls hitObj.
+/// bullets' height, low enough to meet the track items, toward the boss the car is fighting; what
+/// it hits calls hitObj.
 /// </summary>
 public class Missile : MonoBehaviour
 {

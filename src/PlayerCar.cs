@@ -169,10 +169,14 @@ public class PlayerCar : MonoBehaviour
 
 	/// <summary>
 	/// Adds lossLife (negative) to the lives. With lives left the car flashes for a moment and is
-	/// not hurt meanwhile; with none left it is dying and the failed popup shows.
+	/// not hurt meanwhile; with none left it is dying, takes no more hits, and the failed popup shows.
 	/// </summary>
 	public void flashCar(int lossLife)
 	{
+		if (dying)
+		{
+			return;
+		}
 		lives += lossLife;
 		if (lives <= 0)
 		{
@@ -248,8 +252,9 @@ public class PlayerCar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The boss is dead and the race is won: a star for each of the level's tasks met, the next
-	/// level opened when this was the furthest, then back to the level select.
+	/// The boss is dead and the race is won: a star for each of the level's tasks met, the gold
+	/// for that many stars, the next level opened when this was the furthest, then back to the level
+	/// select.
 	/// </summary>
 	public void bossDie()
 	{
@@ -269,6 +274,10 @@ public class PlayerCar : MonoBehaviour
 		if (stars > LocalDB.levelStars[big, sub])
 		{
 			LocalDB.updateStar(big, sub, stars);
+		}
+		if (stars > 0)
+		{
+			LocalDB.updateGold(Global.LEVEL_SUCCESS_GOLD[stars - 1]);
 		}
 		if (big == LocalDB.maxBigLevel && sub == LocalDB.maxSubLevel)
 		{

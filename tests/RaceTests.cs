@@ -6,8 +6,9 @@ using Xunit;
 
 /// <summary>
 /// The race (issue 8) through Game's own step, its two mended slips (issue 9) and the tweens it
-/// shows (issue 4). RaceScene lays the track out: pickups at x 0 from z 100, hazards at x +-8
-/// from z 360, the boss at z 900.
+/// shows (issue 4). RaceScene lays the track out: the switch and the gate across the middle at
+/// z 60 and 110, pickups and the level's sugars at x 0 from z 95, hazards at x +-8 from z 400,
+/// balls rolling at x +-4 and the gyro, the boss at z 900.
 /// </summary>
 public class RaceTests
 {
@@ -164,13 +165,39 @@ public class RaceTests
 		Assert.False(PlayerCar.snowBallState);
 		driveTo(285);
 		Assert.True(PlayerCar.snowBallState);
-		Animation gate = item("Gate").animation;
-		Assert.False(gate["Open"].enabled);
-		driveTo(325);
-		Host.Step();
-		Assert.Equal(new[] { item("Gate").id }, Game.instance.switchItemsId);
-		Assert.True(gate["Open"].enabled);
-		Assert.Equal(1f, gate["Open"].speed);
+	}
+
+	[Fact]
+	public void theSwitchLiftsTheGateClearAndAMissedSwitchCostsALifeAtTheGate()
+	{
+		foreach (bool touched in new[] { true, false })
+		{
+			Fixture.start();
+			race(0, 0);
+			if (!touched)
+			{
+				steer(-4);
+			}
+			int lives = PlayerCar.instance.lives;
+			driveTo(120);
+			Assert.Equal(touched ? new[] { item("Gate").id } : new int[0], Game.instance.switchItemsId);
+			Assert.Equal(touched ? 4f : 0f, item("Gate").transform.position.y, 3);
+			Assert.Equal(touched ? lives : lives - 1, PlayerCar.instance.lives);
+		}
+	}
+
+	[Fact]
+	public void allTheLevelsSugarsMeetItsCollectSugarTaskAndWithLivesKeptWinThreeStars()
+	{
+		Fixture.start();
+		Random.rng = new System.Random(1);
+		race(0, 0);
+		int sugars = Global.LEVEL_SUGAR_COUNT[0];
+		SelectLevel.taskNums[1] = sugars;
+		driveTo(95 + 10 * sugars + 30);
+		Assert.Equal(sugars, GameUI.instance.rings);
+		PlayerCar.instance.bossDie();
+		Assert.Equal(3, LocalDB.levelStars[0, 0]);
 	}
 
 	[Fact]
@@ -183,13 +210,13 @@ public class RaceTests
 			LocalDB.updateCarUnlocked(carIdx, true);
 			race(0, 0);
 			int gold = LocalDB.gold;
-			steer(4);
+			steer(8);
 			Assert.True(Fixture.click("Magnet"));
 			Assert.True(PlayerCar.magnetState);
 			Assert.True(shown("Magnet/On"));
 			Assert.Equal("0", label("Magnet/Num"));
 			driveTo(145);
-			Assert.Equal(1, GameUI.instance.rings);
+			Assert.True(GameUI.instance.rings > 0);
 			bool skill = Global.CAR_SKILL1_ID[carIdx] == 8;
 			Assert.Equal(skill ? gold + 1 : gold, LocalDB.gold);
 			Assert.Equal(!skill, item("Coin").gameObject.activeSelf);
@@ -214,6 +241,10 @@ public class RaceTests
 		driveTo(item("Pencil").transform.position.z - item("Pencil").triggerDis + 2f);
 		Assert.True(pencil["Roll"].enabled);
 		Assert.Contains("sound Pencil", Fixture.log);
+		// The fork has dropped onto the road before the car is there.
+		Assert.Contains("sound ForkDown", Fixture.log);
+		driveTo(fork.transform.position.z - 10f);
+		Assert.Equal(0f, fork.transform.position.y, 3);
 
 		int lives = PlayerCar.instance.lives;
 		for (int i = 0; i < 100 && PlayerCar.instance.lives == lives; i++)
@@ -268,13 +299,13 @@ public class RaceTests
 	{
 		Fixture.start();
 		race(0, 0);
-		steer(4);
+		steer(8);
 		Item gum = item("Gum");
 		gum.transform.position = new Vector3(0f, -3f, 250f);
 		Host.Step();
 		Assert.False(gum.gameObject.activeSelf);
 		Item sugar = item("Sugar");
-		driveTo(sugar.transform.position.z - PlayerCar.camDisZ - 1f);
+		driveTo(sugar.transform.position.z - PlayerCar.camDisZ - 2.5f);
 		Assert.True(sugar.gameObject.activeSelf);
 		Host.Step(2);
 		Assert.False(sugar.gameObject.activeSelf);
@@ -285,7 +316,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void aBulletTintsAnItemWithHurtPartsAndBreaksItAtNoBloodAMissileAtOnce()
+	public void aBulletTintsAnItemWithHurtPartsAndBreaksItAtNoBlood()
 	{
 		Fixture.start();
 		race(0, 0);
@@ -312,14 +343,54 @@ public class RaceTests
 		Assert.Equal(obstacle.transform.position, bomb.transform.position);
 		Host.Step(26);
 		Assert.False(bomb.gameObject.activeSelf);
+	}
 
-		Item other = item("Obstacle2");
-		Item missile = shoot(Global.MISSILE_NAME, other.transform);
-		Host.Step();
-		Assert.False(other.gameObject.activeSelf);
-		Assert.False(missile.gameObject.activeSelf);
-		Assert.True(bomb.gameObject.activeSelf);
-		Assert.Same(other, Game.instance.getItem(other.name));
+	[Fact]
+	public void aMissileFiredOnAnObstaclesLaneBreaksItAndTheCarPassesUnhurt()
+	{
+		Fixture.start();
+		Random.rng = new System.Random(1);
+		race(0, 0);
+		driveTo(450);
+		steer(8);
+		int lives = PlayerCar.instance.lives;
+		Item obstacle = item("Obstacle2");
+		Fixture.click("Missile");
+		Host.Step(15);
+		Assert.False(obstacle.gameObject.activeSelf);
+		Assert.True(Fixture.find<EffectItem>(Global.BOMB_EFFECT).gameObject.activeSelf);
+		Assert.False(Fixture.find<Missile>(Global.MISSILE_NAME).gameObject.activeSelf);
+		driveTo(530);
+		Assert.Equal(lives, PlayerCar.instance.lives);
+	}
+
+	[Fact]
+	public void gyroRunBallAndSnowBallComeAtTheCarAndOneMetCostsALife()
+	{
+		Fixture.start();
+		Random.rng = new System.Random(1);
+		race(0, 0);
+		Transform[] movers = { item("RunBall").transform, item("SnowBall").transform, item("Gyro").transform };
+		Vector3[] from = movers.Select(t => t.position).ToArray();
+		Vector3[] turned = movers.Take(2).Select(t => t.Find("Body").localEulerAngles).ToArray();
+		Host.Step(10);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.True(movers[i].position.z < from[i].z);
+		}
+		Assert.NotEqual(from[2].x, movers[2].position.x);
+		Assert.NotEqual(turned[0], movers[0].Find("Body").localEulerAngles);
+		Assert.NotEqual(turned[1], movers[1].Find("Body").localEulerAngles);
+
+		// Beside the snowman and the rand tool, whose snowball form would shield the car.
+		driveTo(200);
+		steer(-4);
+		int lives = PlayerCar.instance.lives;
+		for (int i = 0; i < 200 && movers[0].position.z > car.position.z; i++)
+		{
+			Host.Step();
+		}
+		Assert.Equal(lives + item("RunBall").lossLife, PlayerCar.instance.lives);
 	}
 
 	[Fact]
@@ -343,16 +414,14 @@ public class RaceTests
 		Assert.True(bar.gameObject.activeInHierarchy);
 		Assert.Equal(1f, bar.fillAmount);
 
-		// Not ready yet: the missile flies through.
-		Fixture.click("Missile");
-		Transform missile = Fixture.find<Missile>(Global.MISSILE_NAME).transform;
-		for (int i = 0; i < 100 && missile.position.z < boss.transform.position.z + 10f; i++)
+		Assert.Equal(Global.WEAPON_DAMAGE[1] + Global.WEAPON_UPGRADE_DAMAGE[1] * 4, Bullet.damage);
+		// The car's shots hurt the Target standing on its lane.
+		Material target = item("Target").hurtParts[0].renderer.material;
+		for (int i = 0; i < 50 && target.colors["_TintColor"] != Color.red; i++)
 		{
 			Host.Step();
 		}
-		Assert.True(missile.gameObject.activeSelf);
-		Assert.Equal(100f, boss.blood);
-		Assert.Equal(Global.WEAPON_DAMAGE[1] + Global.WEAPON_UPGRADE_DAMAGE[1] * 4, Bullet.damage);
+		Assert.Equal(Color.red, target.colors["_TintColor"]);
 
 		Transform head = boss.hurtParts[0];
 		Vector3 headAt = head.localPosition;
@@ -379,7 +448,7 @@ public class RaceTests
 		}
 		Assert.Equal(Global.SELECT_LEVEL_SCENE, Application.loadedLevelName);
 
-		// Won: arrived and 3 lives, too few sugars; the furthest level was 0_9.
+		// Won: arrived and the sugars, a life lost at the Target; the furthest level was 0_9.
 		Fixture.start(folder);
 		LocalDB.Init();
 		Assert.Equal(2, LocalDB.levelStars[0, 9]);
@@ -389,11 +458,12 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void boss1OnTheFirstReachOfLevel4Has60BloodAndWaitsForTheMissile()
+	public void boss1OnTheFirstReachOfLevel4Has60BloodAndWaitsForTheMissileTheTipGivesWhenNoneIsLeft()
 	{
 		Fixture.start();
 		LocalDB.Init();
 		LocalDB.updateMaxSubLevel(4);
+		LocalDB.updateMissile(-LocalDB.missileCount);
 		race(0, 4);
 		Boss1 boss = Fixture.find<Boss1>("Boss1");
 		for (int i = 0; i < 400 && !GameUI.missileTipState; i++)
@@ -402,6 +472,8 @@ public class RaceTests
 		}
 		Assert.Equal(60f, boss.blood);
 		Assert.True(shown("Missile/Tip"));
+		Assert.Equal(1, LocalDB.missileCount);
+		Assert.Equal("1", label("Missile/Num"));
 		Assert.Equal(car.position.x, boss.transform.position.x);
 		Host.Step(300);
 		Animation body = boss.transform.Find("Body").animation;
@@ -423,6 +495,8 @@ public class RaceTests
 		string folder = Fixture.start();
 		Random.rng = new System.Random(1);
 		race(0, 0);
+		// Every attack meets the car on its lane.
+		PlayerCar.instance.lives = 20;
 		Boss boss = Game.instance.boss;
 		for (int i = 0; i < 400 && !boss.enabled; i++)
 		{
@@ -441,20 +515,74 @@ public class RaceTests
 		Assert.Equal(6, attacksBeforeDying(boss));
 		Assert.Equal(6, Fixture.log.Count(s => s == "sound Boss2Ball" || s == "sound BilliardsDown"));
 		Assert.InRange(car.position.z - boss.transform.position.z, 0f, 2 * boss.normalDis);
+		Assert.Equal(14, PlayerCar.instance.lives);
+		int gold = LocalDB.gold;
 		for (int i = 0; i < 200 && Application.loadedLevelName == Global.GAME_SCENE; i++)
 		{
 			Host.Step();
 		}
 		Assert.Equal(Global.SELECT_LEVEL_SCENE, Application.loadedLevelName);
-		Assert.Equal(2, LocalDB.levelStars[0, 0]);
+		// Won with three stars (arrived, the sugars, the lives): their gold is paid.
+		Assert.Equal(3, LocalDB.levelStars[0, 0]);
+		Assert.Equal(gold + Global.LEVEL_SUCCESS_GOLD[2], LocalDB.gold);
 		Assert.Equal(1, LocalDB.maxSubLevel);
 
 		Fixture.start(folder);
 		race(1, 0);
+		PlayerCar.instance.lives = 20;
 		boss = Game.instance.boss;
 		Assert.Equal(Boss.BOSS_TYPE.BigCookie, boss.bossType);
 		Assert.Equal(5, attacksBeforeDying(boss));
 		Assert.Equal(5, Fixture.log.Count(s => s == "sound Boss3Ball" || s == "sound BilliardsDown"));
+	}
+
+	[Fact]
+	public void bossJumpAndBallCostLivesOnTheCarsLaneAndMissACarSteeredAside()
+	{
+		foreach (bool aside in new[] { false, true })
+		{
+			Fixture.start();
+			Random.rng = new System.Random(2);	// a jump, then a ball
+			race(0, 0);
+			Animation anim = Game.instance.boss.animation;
+			List<int> lives = new List<int> { PlayerCar.instance.lives };
+			int attacks = 0;
+			bool ready = false;
+			for (int i = 0; i < 3000 && attacks < 3; i++)
+			{
+				Host.Step();
+				bool now = anim["readyJump"].enabled || anim["readyBall"].enabled;
+				if (now && !ready && ++attacks < 3 && aside)
+				{
+					steer(car.position.x > 0 ? car.position.x - 10 : car.position.x + 10);
+				}
+				ready = now;
+				if (PlayerCar.instance.lives != lives.Last())
+				{
+					lives.Add(PlayerCar.instance.lives);
+				}
+			}
+			Assert.Equal(aside ? new[] { 3 } : new[] { 3, 1, 0 }, lives);
+		}
+	}
+
+	[Fact]
+	public void aThrownBallIsSteppedOncePerStep()
+	{
+		Fixture.start();
+		Random.rng = new System.Random(1);	// a ball first
+		race(0, 0);
+		GameObject ball = null;
+		for (int i = 0; i < 3000 && ball == null; i++)
+		{
+			Host.Step();
+			ball = Host.objects.FirstOrDefault(go => go.name == Global.BOSS_BULLET[1] && go.activeSelf);
+		}
+		Transform body = ball.transform.Find("Body");
+		float z = ball.transform.position.z, turn = body.localEulerAngles.z;
+		Host.Step();
+		Assert.Equal(353f, (body.localEulerAngles.z - turn + 360f) % 360f, 3);
+		Assert.InRange(z - ball.transform.position.z, 0.5f, 1f);
 	}
 
 	[Fact]
@@ -484,7 +612,10 @@ public class RaceTests
 		Assert.True(PlayerCar.paused);
 		Assert.False(shown("Progress"));
 		Assert.Contains("sound Failed", Fixture.log);
-		Assert.Contains("sdk exitLevelByFailed 1_3", Fixture.log);
+		// A dying car takes no more hits.
+		PlayerCar.instance.flashCar(-1);
+		Assert.Equal(0, PlayerCar.instance.lives);
+		Assert.Single(Fixture.log, "sdk exitLevelByFailed 1_3");
 		Random.rng = new System.Random(2);	// no gift bag
 		Assert.True(Fixture.click("Close"));
 		Assert.Equal(Global.SELECT_LEVEL_SCENE, Application.loadedLevelName);

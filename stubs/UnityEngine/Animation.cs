@@ -1,9 +1,10 @@
-// Stand-in for the Unity engine: legacy Animation with clips that have a length and named events (no curves).
+// Stand-in for the Unity engine: legacy Animation with clips that have a length, named events and at most a
+// straight local-position move (no curves).
 using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum WrapMode { Once = 1, Loop = 2 }
+	public enum WrapMode { Once = 1, Loop = 2, ClampForever = 8 }
 
 	public class AnimationEvent {
 		public float time;
@@ -15,8 +16,12 @@ namespace UnityEngine {
 
 		/// <summary>Seconds; settable in the stand-in (the engine reads it from the asset).</summary>
 		public float length;
-		/// <summary>Once plays to the end and stops; Loop wraps and fires the events again.</summary>
+		/// <summary>Once plays to the end and stops; Loop wraps and fires the events again; ClampForever
+		/// stays playing at the end.</summary>
 		public WrapMode wrapMode = WrapMode.Once;
+		/// <summary>How far the clip moves its object's local position from time 0 to its end; settable in
+		/// the stand-in (the engine reads curves from the asset).</summary>
+		public Vector3 localMove;
 
 		public void AddEvent(AnimationEvent evt) {
 			events.Add(evt);
@@ -26,6 +31,7 @@ namespace UnityEngine {
 
 	public class AnimationState {
 		internal bool fresh;    // just started: an event right at the start time fires too
+		internal Vector3 from;  // the local position at the clip's time 0
 
 		public AnimationClip clip { get; internal set; }
 		public string name { get; internal set; }
@@ -56,8 +62,9 @@ namespace UnityEngine {
 			get { return states.Find(s => s.name == name); }
 		}
 
+		/// <summary>The object's local position now is the clip's pose at time 0.</summary>
 		public void AddClip(AnimationClip clip, string newName) {
-			states.Add(new AnimationState { clip = clip, name = newName });
+			states.Add(new AnimationState { clip = clip, name = newName, from = transform.localPosition });
 		}
 
 		public bool Play() {
@@ -97,7 +104,8 @@ namespace UnityEngine {
 			s.time = 0;
 		}
 
-		/// <summary>Advances the playing clips by dt * speed and sends the events passed.</summary>
+		/// <summary>Advances the playing clips by dt * speed, moves the object to their new time and sends the
+		/// events passed.</summary>
 		internal void step(float dt) {
 			List<string> fired = new List<string>();
 			foreach (AnimationState s in states.ToArray()) {
@@ -110,7 +118,7 @@ namespace UnityEngine {
 			}
 		}
 
-		static void advance(AnimationState s, float dt, List<string> fired) {
+		void advance(AnimationState s, float dt, List<string> fired) {
 			float d = dt * s.speed;
 			if (d == 0) {
 				return;
@@ -131,11 +139,14 @@ namespace UnityEngine {
 				bool end = t1 >= len || t1 <= 0;
 				t1 = Mathf.Clamp(t1, 0, len);
 				collect(s, t0, t1, fromStart, fired);
-				if (end) {
+				if (end && s.clip.wrapMode != WrapMode.ClampForever) {
 					stop(s);
 				} else {
 					s.time = t1;
 				}
+			}
+			if (s.clip.localMove != Vector3.zero && t1 != t0) {
+				transform.localPosition = s.from + s.clip.localMove * (t1 / len);
 			}
 		}
 
