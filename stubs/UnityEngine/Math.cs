@@ -115,8 +115,9 @@ namespace UnityEngine {
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 	}
 
+	/// <summary>Starts from the same seed in every run, so the same commands play the same game.</summary>
 	public static class Random {
-		internal static System.Random rng = new System.Random();
+		internal static System.Random rng = new System.Random(0);
 
 		/// <summary>0 to 1, both included.</summary>
 		public static float value { get { return rng.Next(16777217) / 16777216f; } }
