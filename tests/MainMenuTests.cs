@@ -270,7 +270,7 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void mainMenuLotterySpinsForGoldOrOpensGoldNotEnoughAndTheVipPopupThatBills9()
+	public void mainMenuLotteryShowsGoldNotEnoughWithNoGoldAndTheVipPopupThatBills9()
 	{
 		Menu.mainMenu();
 		Assert.True(Fixture.click("Lottery"));
