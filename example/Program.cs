@@ -7,6 +7,16 @@ using UnityEngine;
 
 public class Program
 {
+	/// <summary>
+	/// Scenes loaded so far: a step or a tap that changes it has loaded one.
+	/// </summary>
+	static int loads;
+
+	static Program()
+	{
+		Host.sceneUnloading += () => loads++;
+	}
+
 	public static void Main()
 	{
 		Host.prefsFolder = Directory.GetCurrentDirectory();
@@ -73,12 +83,17 @@ public class Program
 	{
 		for (int i = 0; i < n; i++)
 		{
-			string scene = Application.loadedLevelName;
+			int before = loads;
 			Host.Step();
-			if (Application.loadedLevelName != scene)
-			{
-				Console.WriteLine("scene " + Application.loadedLevelName + " loaded");
-			}
+			tellLoaded(before);
+		}
+	}
+
+	static void tellLoaded(int before)
+	{
+		if (loads != before)
+		{
+			Console.WriteLine("scene " + Application.loadedLevelName + " loaded");
 		}
 	}
 
@@ -103,8 +118,12 @@ public class Program
 		step(1);
 		Host.SetMouse(x, y, false);
 		step(1);
+		// Taken before the tap, which may load another scene and so destroy the button.
+		string clicked = path(button.transform);
+		int before = loads;
 		bool done = UICamera.click(button);
-		Console.WriteLine((done ? "clicked " : "ignored (collider off) ") + path(button.transform));
+		Console.WriteLine((done ? "clicked " : "ignored (collider off) ") + clicked);
+		tellLoaded(before);
 		return done;
 	}
 

@@ -83,8 +83,11 @@ public static class RaceScene
 		items.Add(item<Item>("Gyro", Item.ITEM_TYPE.GYRO, 8, 750));
 		if (SelectLevel.curSubLevel == 4 || SelectLevel.curSubLevel == 9)
 		{
-			// On the car's lane, where its shots reach once it fights Boss1.
-			items.Add(hurtable("Target", 0, 700));
+			// On the car's lane, where its shots reach once it fights Boss1: the first weapon's third
+			// shot breaks it.
+			Item target = hurtable("Target", 0, 700);
+			target.initBlood = 1f;
+			items.Add(target);
 			items.Add(boss1());
 		}
 		else

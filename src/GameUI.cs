@@ -107,7 +107,7 @@ public class GameUI : MonoBehaviour
 					missileTip.SetActive(false);
 					Item missile = Game.instance.getItem(Global.MISSILE_NAME);
 					Vector3 pos = PlayerCar.instance.trans.position;
-					missile.reset(0, 0f, pos.x, pos.y + 1.5f, pos.z + 5f, 0f, 0f, 0f, 1f, 1f, 1f);
+					missile.reset(0, 0f, pos.x, pos.y + 1.75f, pos.z + 5f, 0f, 0f, 0f, 1f, 1f, 1f);
 				}
 				break;
 		}

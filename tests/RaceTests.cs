@@ -415,13 +415,6 @@ public class RaceTests
 		Assert.Equal(1f, bar.fillAmount);
 
 		Assert.Equal(Global.WEAPON_DAMAGE[1] + Global.WEAPON_UPGRADE_DAMAGE[1] * 4, Bullet.damage);
-		// The car's shots hurt the Target standing on its lane.
-		Material target = item("Target").hurtParts[0].renderer.material;
-		for (int i = 0; i < 50 && target.colors["_TintColor"] != Color.red; i++)
-		{
-			Host.Step();
-		}
-		Assert.Equal(Color.red, target.colors["_TintColor"]);
 
 		Transform head = boss.hurtParts[0];
 		Vector3 headAt = head.localPosition;
@@ -448,13 +441,28 @@ public class RaceTests
 		}
 		Assert.Equal(Global.SELECT_LEVEL_SCENE, Application.loadedLevelName);
 
-		// Won: arrived and the sugars, a life lost at the Target; the furthest level was 0_9.
+		// Won: arrived, the sugars and every life kept; the furthest level was 0_9.
 		Fixture.start(folder);
 		LocalDB.Init();
-		Assert.Equal(2, LocalDB.levelStars[0, 9]);
+		Assert.Equal(3, LocalDB.levelStars[0, 9]);
 		Assert.Equal(1, LocalDB.maxBigLevel);
 		Assert.Equal(0, LocalDB.maxSubLevel);
 		Assert.True(LocalDB.isKilledBoss());
+	}
+
+	[Fact]
+	public void theFirstWeaponsShotsBreakTheTargetOnTheBoss1LevelsBeforeTheCarGetsThere()
+	{
+		Fixture.start();
+		LocalDB.Init();
+		LocalDB.updateCurWeapon(0);
+		race(0, 9);
+		Item target = item("Target");
+		int lives = PlayerCar.instance.lives;
+		driveTo(target.transform.position.z + 5f);
+		Assert.False(target.gameObject.activeSelf);
+		Assert.Contains("sound " + Global.GameSound.ObstacleDie, Fixture.log);
+		Assert.Equal(lives, PlayerCar.instance.lives);
 	}
 
 	[Fact]
@@ -464,6 +472,7 @@ public class RaceTests
 		LocalDB.Init();
 		LocalDB.updateMaxSubLevel(4);
 		LocalDB.updateMissile(-LocalDB.missileCount);
+		LocalDB.updateCurWeapon(0);
 		race(0, 4);
 		Boss1 boss = Fixture.find<Boss1>("Boss1");
 		for (int i = 0; i < 400 && !GameUI.missileTipState; i++)
@@ -479,13 +488,15 @@ public class RaceTests
 		Animation body = boss.transform.Find("Body").animation;
 		Assert.False(body["OpenWeapon"].enabled || body["TurnBack"].enabled);
 
+		// The missile flies past the car's own bullets.
 		Fixture.click("Missile");
 		Assert.False(shown("Missile/Tip"));
-		for (int i = 0; i < 100 && boss.blood == 60f; i++)
+		Assert.Contains(Host.objects, go => go.name == Global.BULLET_NAME && go.activeSelf);
+		for (int i = 0; i < 100 && boss.blood > 60f - Missile.damage; i++)
 		{
 			Host.Step();
 		}
-		Assert.Equal(60f - Missile.damage, boss.blood);
+		Assert.InRange(boss.blood, 60f - Missile.damage - 1f, 60f - Missile.damage);
 		Assert.False(Fixture.find<Missile>(Global.MISSILE_NAME).gameObject.activeSelf);
 	}
 
