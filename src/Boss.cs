@@ -371,7 +371,7 @@ public class Boss : MonoBehaviour {
 		sideMoveTime = 0;				// 重置摆动计时器
 		sideMovePosX = 0;				// 重置摆动目标值（百分比模式下）
 		curAttackCount = 0;
-		curBall1 = curBall2 = null;
+		recycleAllBalls();
 		curBall1TargetX = curBall2TargetX = 0f;
 		curBall1MovingX = curBall2MovingX = false;
 		

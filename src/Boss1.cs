@@ -242,6 +242,7 @@ public class Boss1 : BossItem {
 		curDis = normalDis;
 		
 		isReady = false;
+		canAttack = false;
 		
 		anim.Stop();
 		
@@ -275,6 +276,7 @@ public class Boss1 : BossItem {
 		for(; i >= 0; --i) {
 			hurtParts[i].localPosition = partOriginPos[i];
 			hurtParts[i].localEulerAngles = partOriginAngle[i];
+			hurtParts[i].renderer.material.SetColor("_TintColor", Color.white);
 		}
 	}
 	

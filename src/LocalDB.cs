@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Holds all saved progress as static fields mirrored to PlayerPrefs. Gold and loginDay are kept
@@ -196,9 +197,9 @@ public sealed class LocalDB{
 		}
 		else{//不是第一次玩游戏
 			hasLoginReward = false;
-			// The text comes from DateTime.Today.ToString() in updateLoginReward, so it must parse
-			// under the same culture it was written in.
-			var dateObj = System.DateTime.Parse(lastDay);
+			// updateLoginReward writes the date in the invariant culture, so it reads the same under
+			// any device language.
+			var dateObj = System.DateTime.Parse(lastDay, CultureInfo.InvariantCulture);
 			// This compares year, then month, then day. The reward is offered only when today is
 			// later than the stored date.
 			if(curDate.Year > dateObj.Year){
@@ -412,7 +413,7 @@ public sealed class LocalDB{
 			// these block a second claim the same day.
 			loginDay++;
 			PlayerPrefs.SetInt(LOGIN_DAY, loginDay);
-			PlayerPrefs.SetString(LOGIN_DATE, DateTime.Today.ToString());
+			PlayerPrefs.SetString(LOGIN_DATE, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 	/* 修改音效开关 */

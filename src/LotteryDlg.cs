@@ -288,7 +288,7 @@ public class LotteryDlg : BasePopupUI
                 rIdx = idxs[Random.Range(0, idxs.Count)];
             }
             rIdx = sortedRatesIdx[rIdx];
-            if ((rIdx == (int)RewardType.UnlockCar5 && (LocalDB.carUnlocked[5] || rewardsIds.Contains(rIdx)) 
+            while ((rIdx == (int)RewardType.UnlockCar5 && (LocalDB.carUnlocked[5] || rewardsIds.Contains(rIdx)) 
                  || (rIdx == (int)RewardType.RewardX2FreeX1) && rewardsIds.Contains(rIdx))) {
                 rIdx = getRandIdxExceptId(rIdx);
             }

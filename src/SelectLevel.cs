@@ -96,7 +96,7 @@ public class SelectLevel : MonoBehaviour
             else
             {
                 setPos(mouseMoveDis.x);
-                if (Input.GetMouseButtonUp(0))
+                if (!Input.GetMouseButton(0))
                 {
                     mouseDown = false;
                     checkPage();

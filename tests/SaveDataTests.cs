@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -72,12 +73,29 @@ public class SaveDataTests
 		Fixture.start(folder);
 		LocalDB.Init();
 		Assert.False(LocalDB.hasLoginReward);
-		PlayerPrefs.SetString("loginDate_", DateTime.Today.AddDays(-1).ToString());
+		PlayerPrefs.SetString("loginDate_", DateTime.Today.AddDays(-1).ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 
 		Fixture.start(folder);
 		LocalDB.Init();
 		Assert.True(LocalDB.hasLoginReward);
+
+		// The reward is taken under one device language and the game starts under another.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			LocalDB.updateLoginReward(false);
+			LocalDB.save();
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Fixture.start(folder);
+			LocalDB.Init();
+			Assert.False(LocalDB.hasLoginReward);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
