@@ -413,7 +413,7 @@ public class Boss : MonoBehaviour {
 		this.enabled = true;
 		this.gameObject.SetActive(true);
 		this.trans.Find("Body").gameObject.layer = LayerMask.NameToLayer("GameEffect");
-		// Clears pooled balls from a previous fight; fields were nulled above, so this only clears
+		// Balls from a previous fight were recycled above, so this only clears
 		// flags here.
 		recycleAllBalls();
 	}
