@@ -243,9 +243,9 @@ public class Boss : MonoBehaviour {
 						dyingTime = 0;
 						playAnim(ANIM_STATE.die.ToString());
 						if(bossType == BOSS_TYPE.BigMouth) {
-							AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action1);
+							AudioPlayer.instance.playSound((int)Global.GameSound.BossDie);
 						} else {
-							AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action2);
+							AudioPlayer.instance.playSound((int)Global.GameSound.BossDie);
 						}
 					} else {
 						canAttack = true;
@@ -425,7 +425,7 @@ public class Boss : MonoBehaviour {
 		readyAttack = false;
 		if(attackType == ATTACK_TYPE.Ball) {
 			if(bossType == BOSS_TYPE.BigMouth) {
-				AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action3);
+				AudioPlayer.instance.playSound((int)Global.GameSound.Boss2Ball);
 			}
 			
 			// Any ball still alive from the last throw is recycled so only the new pair is
@@ -493,7 +493,7 @@ public class Boss : MonoBehaviour {
 			}
 		} else {
 			playAnim(ANIM_STATE.jumpAttack.ToString());
-			AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action7);
+			AudioPlayer.instance.playSound((int)Global.GameSound.BilliardsDown);
 		}
 		attacking = true;
 	}
@@ -504,7 +504,7 @@ public class Boss : MonoBehaviour {
 	/// </summary>
 	public void cookieBossThrowBall() {
 		// 投球音效
-		AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action8);
+		AudioPlayer.instance.playSound((int)Global.GameSound.Boss3Ball);
 		if(curBall1 != null) {
 			curBall1MovingX = true;
 			ball1StayAtBoss = false;
@@ -631,9 +631,9 @@ public class Boss : MonoBehaviour {
 			trans = this.trans.Find("RightTalk");
 		}
 		if(bossType == BOSS_TYPE.BigMouth) {
-			AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action4);
+			AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 		} else {
-			AudioPlayer.instance.playSound(Global.SOUND_ENUM.Action5);
+			AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 		}
 	}
 }

@@ -287,7 +287,7 @@ public class Boss1 : BossItem {
 	public void openWeaponOver() {
 		GameTimer.Start(0.7f, 1, null, delegate() {
 			if(!LocalDB.soundOff) {
-        		AudioPlayer.instance.playSound(Global.SOUND_ENUM.weapon);
+        		AudioPlayer.instance.playSound((int)Global.GameSound.Boss1Bullet);
         	}
 			Boss1Bullet bullet = null;
 			bullet = (Boss1Bullet)Game.instance.getItem(Global.BOSS_BULLET[0]);
@@ -317,7 +317,7 @@ public class Boss1 : BossItem {
 				canAttack = false;
 			} else {
 				if(!LocalDB.soundOff) {
-					AudioPlayer.instance.playSound(Global.SOUND_ENUM.weapon2);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Boss1Fire);
 				}
 				fireBullet.gameObject.SetActive(true);
 				fireBullet.reset(fireBullet.transform.position);
@@ -355,7 +355,7 @@ public class Boss1 : BossItem {
 			
 			anim.Stop();
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(Global.SOUND_ENUM.boom12);
+				AudioPlayer.instance.playSound((int)Global.GameSound.BossDie);
 			}
 			EffectItem item = null;	
 			item = (EffectItem)Game.instance.getItem("BombEffect", true);
@@ -363,7 +363,7 @@ public class Boss1 : BossItem {
 			GameUI.instance.bossDie();
 		} else {
 			if(!LocalDB.soundOff) {
-        		AudioPlayer.instance.playSound(Global.SOUND_ENUM.boom5);
+        		AudioPlayer.instance.playSound((int)Global.GameSound.ObstacleHurt);
         	}
 			// 设置boss受到攻击的效果
 			//TL-975:工程关boss变红色后不及时变回原先的灰色     >>>>>>>>

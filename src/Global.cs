@@ -674,22 +674,4 @@ public enum SelectCarSound
 	{
 		public const int SelectCar = (int)MsgType.PopSel;
 	}
-
-	/// <summary>
-	/// Boss sounds by name, as Global.GameSound numbers.
-	/// </summary>
-	public static class SOUND_ENUM
-	{
-		public const int Action1 = (int)GameSound.BossDie;
-		public const int Action2 = (int)GameSound.BossDie;
-		public const int Action3 = (int)GameSound.Boss2Ball;
-		public const int Action4 = (int)GameSound.OtherProp;
-		public const int Action5 = (int)GameSound.OtherProp;
-		public const int Action7 = (int)GameSound.BilliardsDown;
-		public const int Action8 = (int)GameSound.Boss3Ball;
-		public const int weapon = (int)GameSound.Boss1Bullet;
-		public const int weapon2 = (int)GameSound.Boss1Fire;
-		public const int boom5 = (int)GameSound.ObstacleHurt;
-		public const int boom12 = (int)GameSound.BossDie;
-	}
 }
