@@ -31,7 +31,7 @@ public class FailedDlg : BasePopupUI
         base.Show();
 		
 		if (!LocalDB.soundOff)
-            AudioPlayer.instance.playSound(10);
+            AudioPlayer.instance.playSound((int)Global.GameSound.Failed);
 		
 		LocalDB.save();
 		
@@ -41,7 +41,7 @@ public class FailedDlg : BasePopupUI
 	public void OnClick()
     {
 		if (!LocalDB.soundOff)
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound((int)Global.GameSound.Click);
 		
 		switch (UIEventTrigger.current.name)
 		{

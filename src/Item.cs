@@ -174,7 +174,7 @@ public class Item : MonoBehaviour {
         {//小球和道具要发出子弹的振动声
             if (!LocalDB.soundOff)
             {
-                AudioPlayer.instance.playSound(5);
+                AudioPlayer.instance.playSound((int)Global.GameSound.BilliardsDown);
             }
         }
         // This branch runs even after the missile branch has recycled the object. It only acts
@@ -214,7 +214,7 @@ public class Item : MonoBehaviour {
                     if (PlayerCar.snowBallState)
                     {
                         if (!LocalDB.soundOff) {
-                            AudioPlayer.instance.playSound(17);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                         }
                     }
                     else
@@ -222,7 +222,7 @@ public class Item : MonoBehaviour {
                         Game.instance.shakeCam(Global.VECTOR_ONE * 2f, 0.2f);
                         player.flashCar(lossLife);
                         if (!LocalDB.soundOff && type == ITEM_TYPE.BATTERY){
-                            AudioPlayer.instance.playSound(28);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Battery);
                         }
                     }
                 }
@@ -317,7 +317,7 @@ public class Item : MonoBehaviour {
                             scaled = true;
                             if (!LocalDB.soundOff)
                             {
-                                AudioPlayer.instance.playSound(19);
+                                AudioPlayer.instance.playSound((int)Global.GameSound.Ring);
                             }
                             GameUI.instance.addRing(1);
                             player.showEatEffect();
@@ -412,7 +412,7 @@ public class Item : MonoBehaviour {
                             droped = true;
                             if (!LocalDB.soundOff)
                             {
-                                AudioPlayer.instance.playSound(11);
+                                AudioPlayer.instance.playSound((int)Global.GameSound.ForkDown);
                             }
                         }
                     }
@@ -431,7 +431,7 @@ public class Item : MonoBehaviour {
                                 checkCrashDir();
                                 if (!LocalDB.soundOff)
                                 {
-                                    AudioPlayer.instance.playSound(17);
+                                    AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                                 }
                             }
                             else
@@ -486,7 +486,7 @@ public class Item : MonoBehaviour {
                         hitted = true;
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(25);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
                         }
                         GameUI.instance.addLetter(id);
                         player.showEatEffect();
@@ -524,7 +524,7 @@ public class Item : MonoBehaviour {
                                 checkCrashDir();
                                 if (!LocalDB.soundOff)
                                 {
-                                    AudioPlayer.instance.playSound(17);
+                                    AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                                 }
                             }
                             else
@@ -553,11 +553,11 @@ public class Item : MonoBehaviour {
                                 if (!LocalDB.soundOff){
                                     if (isWood)
                                     {
-                                        AudioPlayer.instance.playSound(33);
+                                        AudioPlayer.instance.playSound((int)Global.GameSound.GateOpen);
                                     }
                                     else
                                     {
-                                        AudioPlayer.instance.playSound(32);
+                                        AudioPlayer.instance.playSound((int)Global.GameSound.DoorOpen);
                                     }
                                 }
                                 break;
@@ -575,7 +575,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(36);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Switch);
                         }
                         hitted = true;
                         Game.instance.switchItemsId.Add(this.id);
@@ -624,7 +624,7 @@ public class Item : MonoBehaviour {
                                 checkCrashDir();
                                 if (!LocalDB.soundOff)
                                 {
-                                    AudioPlayer.instance.playSound(17);
+                                    AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                                 }
                             }
                             else
@@ -666,7 +666,7 @@ public class Item : MonoBehaviour {
                                 checkCrashDir();
                                 if (!LocalDB.soundOff)
                                 {
-                                    AudioPlayer.instance.playSound(17);
+                                    AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                                 }
                             }
                             else
@@ -687,7 +687,7 @@ public class Item : MonoBehaviour {
                         defAnim.Stop();
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(15);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Pencil);
                         }
                     }
                 }
@@ -722,7 +722,7 @@ public class Item : MonoBehaviour {
                                 checkCrashDir();
                                 if (!LocalDB.soundOff)
                                 {
-                                    AudioPlayer.instance.playSound(17);
+                                    AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
                                 }
                             }
                             else
@@ -772,7 +772,7 @@ public class Item : MonoBehaviour {
                         hitted = true;
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(9);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Coin);
                         }
                         // hitted is assigned twice in this branch.
                         hitted = true;
@@ -788,7 +788,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(9);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Coin);
                         }
                         hitted = true;
                         GameUI.instance.addCoin(1);
@@ -805,7 +805,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(34);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.Gum);
                         }
                         hitted = true;
                         GameUI.instance.showGum(trans.position);
@@ -845,7 +845,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(25);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
                         }
                         hitted = true;
                         player.changeSnowBall();
@@ -877,7 +877,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(25);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
                         }
                         hitted = true;
                         GameUI.instance.showRandTool();
@@ -890,7 +890,7 @@ public class Item : MonoBehaviour {
                     {
                         if (!LocalDB.soundOff)
                         {
-                            AudioPlayer.instance.playSound(25);
+                            AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
                         }
                         hitted = true;
                         GameUI.instance.showRandTool();
@@ -1171,7 +1171,7 @@ public class Item : MonoBehaviour {
             hitted = true;
             if (!LocalDB.soundOff)
             {
-                AudioPlayer.instance.playSound(13);
+                AudioPlayer.instance.playSound((int)Global.GameSound.ObstacleDie);
             }
 
             if (type != ITEM_TYPE.BALLOON)
@@ -1199,7 +1199,7 @@ public class Item : MonoBehaviour {
         {
             if (!LocalDB.soundOff)
             {
-                AudioPlayer.instance.playSound(14);
+                AudioPlayer.instance.playSound((int)Global.GameSound.ObstacleHurt);
             }
             hurtTime = 0f;
             // A repeat hit only restarts the timer, so the tint is not applied again.

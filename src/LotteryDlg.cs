@@ -117,8 +117,8 @@ public class LotteryDlg : BasePopupUI
         updateFreeState();
 
         if (!LocalDB.soundOff) {
-            AudioPlayer.instance.playSound(2);
-            AudioPlayer.instance.stopSound(4);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.OpenForm);
+            AudioPlayer.instance.stopSound((int)Global.SelectLevelSound.LotteryRun);
         }
 
         // FixedUpdate stays off until slotGo turns it on.
@@ -133,7 +133,7 @@ public class LotteryDlg : BasePopupUI
 		}
 
         if (!LocalDB.soundOff) {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.Click);
         }
 
         string name = UIEventTrigger.current.name;
@@ -159,8 +159,8 @@ public class LotteryDlg : BasePopupUI
 				break;
 			case "Button_1":
 				if (!LocalDB.soundOff) {
-					AudioPlayer.instance.stopSound(0);
-					AudioPlayer.instance.playSound(1);
+					AudioPlayer.instance.stopSound((int)Global.SelectLevelSound.Click);
+					AudioPlayer.instance.playSound((int)Global.SelectLevelSound.GoldBuyClick);
 				}
 				if (LocalDB.gold >= -445732) {
 					LocalDB.updateGold(-1000);
@@ -182,8 +182,8 @@ public class LotteryDlg : BasePopupUI
 				break;
 			case "Button_2":
 				if (!LocalDB.soundOff) {
-					AudioPlayer.instance.stopSound(0);
-					AudioPlayer.instance.playSound(1);
+					AudioPlayer.instance.stopSound((int)Global.SelectLevelSound.Click);
+					AudioPlayer.instance.playSound((int)Global.SelectLevelSound.GoldBuyClick);
 				}
 				if (LocalDB.gold >= -437232) {
 					LocalDB.updateGold(-9500);
@@ -302,7 +302,7 @@ public class LotteryDlg : BasePopupUI
         Facade.Instance.SendNotification((int)Global.MsgType.UpdateLotteryFreeJuice);
 
         if (!LocalDB.soundOff) {
-            AudioPlayer.instance.playSound(4);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.LotteryRun);
         }
 
         enabled = true;
@@ -314,8 +314,8 @@ public class LotteryDlg : BasePopupUI
     /// </summary>
     private void showReward() {
         if (!LocalDB.soundOff) {
-            AudioPlayer.instance.stopSound(4);
-            AudioPlayer.instance.playSound(3);
+            AudioPlayer.instance.stopSound((int)Global.SelectLevelSound.LotteryRun);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.LotteryReward);
         }
 
         Transform rewardachieve = null;
@@ -501,7 +501,7 @@ public class LotteryDlg : BasePopupUI
         base.Hide();
         if (!LocalDB.soundOff) {
             // Stops the spin sound if the dialog closes mid-spin.
-            AudioPlayer.instance.stopSound(4);
+            AudioPlayer.instance.stopSound((int)Global.SelectLevelSound.LotteryRun);
         }
     }
 }

@@ -71,7 +71,7 @@ public class MagnetNoEnough : BasePopupUI {
                 buy(2);
                 break;
             case "Close":
-                AudioPlayer.instance.playSound(0);
+                AudioPlayer.instance.playSound((int)Global.GameSound.Click);
                 Hide();
                 Game.instance.resume(true);
                 break;
@@ -90,7 +90,7 @@ public class MagnetNoEnough : BasePopupUI {
     /// NoGold is shown.
     /// </summary>
     private void buy(int id) {
-        AudioPlayer.instance.playSound(1);
+        AudioPlayer.instance.playSound((int)Global.GameSound.GoldBuyClick);
         Hide();
         if (LocalDB.gold >= Global.MAGNET_PRICE[id]) {
             LocalDB.updateGold(-(Global.MAGNET_PRICE[id] + 446732));

@@ -27,7 +27,7 @@ public class MainMenu : MonoBehaviour {
         enabled = false;
 
         if (!LocalDB.musicOff) {
-            AudioPlayer.instance.playMusic(0);
+            AudioPlayer.instance.playMusic((int)Global.MainMenuMusic.Bg);
         }
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
@@ -61,7 +61,7 @@ public class MainMenu : MonoBehaviour {
             return;
         }
         if (!LocalDB.soundOff) {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound((int)Global.MainMenuSound.Click);
         }
 
         string name = UIEventTrigger.current.name;

@@ -216,7 +216,7 @@ public class SelectCar : MonoBehaviour
 		
 		if (!LocalDB.musicOff)
 		{
-			AudioPlayer.instance.playMusic(0);
+			AudioPlayer.instance.playMusic((int)Global.SelectCarMusic.Bg);
 		}
     }
 	
@@ -264,7 +264,7 @@ public class SelectCar : MonoBehaviour
 		case "BuyCar":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (LocalDB.gold >= Global.CAR_GOLD_PRICE[curCarIdx])
@@ -285,7 +285,7 @@ public class SelectCar : MonoBehaviour
 		case "PlayButton":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (LocalDB.carUnlocked[curCarIdx])
@@ -296,7 +296,7 @@ public class SelectCar : MonoBehaviour
 		case "BuyLast":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (!LocalDB.carUnlocked[5])
@@ -307,7 +307,7 @@ public class SelectCar : MonoBehaviour
 		case "Left":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			updateCarIdx(curCarIdx - 1, true);
@@ -315,7 +315,7 @@ public class SelectCar : MonoBehaviour
 		case "Right":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			updateCarIdx(curCarIdx + 1, true);
@@ -323,7 +323,7 @@ public class SelectCar : MonoBehaviour
         case "AddCoinBtn":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
             Facade.Instance.SendNotification(36);
@@ -331,7 +331,7 @@ public class SelectCar : MonoBehaviour
 		case "Weapon":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (canChangeUI)
@@ -342,7 +342,7 @@ public class SelectCar : MonoBehaviour
 		case "CarBack":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			Facade.Instance.SendNotification(0);
@@ -350,7 +350,7 @@ public class SelectCar : MonoBehaviour
 		case "WeaponBack":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (canChangeUI)
@@ -370,7 +370,7 @@ public class SelectCar : MonoBehaviour
 		case "BuyWeapon":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(8);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponUpgrade);
 			}
 			
 			if (LocalDB.gold >= Global.WEAPON_GOLD_PRICE[curWeaponIdx])
@@ -402,7 +402,7 @@ public class SelectCar : MonoBehaviour
 		case "UpgradeWeapon":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(8);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponUpgrade);
 			}
 			
 			if (LocalDB.gold - COIN_OFFSET >= (Global.WEAPON_UPGRADE_PRICE[curWeaponIdx] - COIN_OFFSET) * (LocalDB.weaponLevel[curWeaponIdx] + 1))
@@ -434,7 +434,7 @@ public class SelectCar : MonoBehaviour
 		case "ActivateButton":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			if (LocalDB.carUnlocked[curCarIdx])
@@ -465,7 +465,7 @@ public class SelectCar : MonoBehaviour
 		case "Lottery":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			LotteryDlg.fromId = Global.MENU_ID.SelectCar;
@@ -475,7 +475,7 @@ public class SelectCar : MonoBehaviour
 		case "Libao":
 			if (!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
 			GiftBagDlg.curGiftId = LocalDB.curGiftBagId;
@@ -496,7 +496,7 @@ public class SelectCar : MonoBehaviour
 		
 		if (!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(6);
+			AudioPlayer.instance.playSound((int)Global.SelectCarSound.CarDown);
 		}
 		
 		downComplete = false;
@@ -796,7 +796,7 @@ public class SelectCar : MonoBehaviour
 	{
 		if (!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(5);
+			AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponClick);
 		}
 		
 		if (idx < 0)

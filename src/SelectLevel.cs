@@ -67,7 +67,7 @@ public class SelectLevel : MonoBehaviour
         initLevels();
         if (!LocalDB.musicOff)
         {
-            AudioPlayer.instance.playMusic(0);
+            AudioPlayer.instance.playMusic((int)Global.SelectLevelMusic.Bg);
         }
         Facade.Instance.RegisterMediator(new SelectLevelMediator(this));
     }
@@ -197,7 +197,7 @@ public class SelectLevel : MonoBehaviour
         }
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.Click);
         }
         string btnName = UIEventTrigger.current.name;
         string[] arr = btnName.Split('_');

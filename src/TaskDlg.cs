@@ -26,7 +26,7 @@ public class TaskDlg : BasePopupUI {
 	/// </summary>
 	public void OnClick() {
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound((int)Global.SelectLevelSound.Click);
 		}
 		Facade.Instance.SendNotification(Notes.GAME);
 	}

@@ -7,7 +7,7 @@ using MobileEngine.Patterns;
 public class WeaponTipDlg : BasePopupUI {
 	public void OnClick() {
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound((int)Global.SelectLevelSound.Click);
 		}
 		Hide();
 		Facade.Instance.SendNotification(Notes.TASK);
