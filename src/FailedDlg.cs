@@ -57,10 +57,10 @@ public class FailedDlg : BasePopupUI
 					else
 						GiftBagDlg.curGiftId = 4;
 
-					Facade.Instance.SendNotification(40);
+					Facade.Instance.SendNotification(Notes.GIFTBAG);
 				}
 				else
-					Facade.Instance.SendNotification(1);
+					Facade.Instance.SendNotification(Notes.CAR);
 				
 				UnityFacade.instance().afterFailed(UnityFacade.AfterFailedOp.Return);	
                 break;
@@ -69,7 +69,7 @@ public class FailedDlg : BasePopupUI
                 // Name format is "<big>_<sub>", e.g. big 2, sub 5 gives "2_5", so the reload
                 // reopens the same level.
                 LevelItem.clickedItemName = SelectLevel.curBigLevel + "_" + SelectLevel.curSubLevel;
-                Facade.Instance.SendNotification(2, "lv" + SelectLevel.curBigLevel);
+                Facade.Instance.SendNotification(Notes.GAME, "lv" + SelectLevel.curBigLevel);
                 break;
 		}
     }

@@ -40,7 +40,7 @@ public class LotteryDlg : BasePopupUI
     private bool rewardX2State = false;
     private bool freeX1State = false;
 
-    public static int fromId = 1;
+    public static int fromId = (int)Global.MsgType.PopSel;
 
     private enum RewardType {
         MagnetX1 = 0,//磁铁*1

@@ -240,7 +240,7 @@ public class SelectCar : MonoBehaviour
 		{
 			LotteryDlg.fromId = Global.MENU_ID.SelectCar;
 			
-			Facade.Instance.SendNotification(39);
+			Facade.Instance.SendNotification(Notes.LOTTERY);
 		}
 		
 		weapon1Up.gameObject.SetActive(false);
@@ -279,7 +279,7 @@ public class SelectCar : MonoBehaviour
 			}
 			else
 			{
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(Notes.GOLD_NOT_ENOUGH);
 			}
 			break;
 		case "PlayButton":
@@ -290,7 +290,7 @@ public class SelectCar : MonoBehaviour
 			
 			if (LocalDB.carUnlocked[curCarIdx])
 			{
-			   Facade.Instance.SendNotification(1);
+			   Facade.Instance.SendNotification(Notes.CAR);
 			}
 			break;
 		case "BuyLast":
@@ -326,7 +326,7 @@ public class SelectCar : MonoBehaviour
 				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
-            Facade.Instance.SendNotification(36);
+            Facade.Instance.SendNotification(Notes.GOLD_BUY);
             break;
 		case "Weapon":
 			if (!LocalDB.soundOff)
@@ -345,7 +345,7 @@ public class SelectCar : MonoBehaviour
 				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			
-			Facade.Instance.SendNotification(0);
+			Facade.Instance.SendNotification(Notes.MAIN);
 			break;
 		case "WeaponBack":
 			if (!LocalDB.soundOff)
@@ -396,7 +396,7 @@ public class SelectCar : MonoBehaviour
 			}
 			else
 			{
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(Notes.GOLD_NOT_ENOUGH);
 			}
 			break;
 		case "UpgradeWeapon":
@@ -428,7 +428,7 @@ public class SelectCar : MonoBehaviour
 			}
 			else
 			{
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(Notes.GOLD_NOT_ENOUGH);
 			}
 			break;
 		case "ActivateButton":
@@ -470,7 +470,7 @@ public class SelectCar : MonoBehaviour
 			
 			LotteryDlg.fromId = Global.MENU_ID.SelectCar;
 			
-			Facade.Instance.SendNotification(39);
+			Facade.Instance.SendNotification(Notes.LOTTERY);
 			break;
 		case "Libao":
 			if (!LocalDB.soundOff)
@@ -480,7 +480,7 @@ public class SelectCar : MonoBehaviour
 			
 			GiftBagDlg.curGiftId = LocalDB.curGiftBagId;
 			
-			Facade.Instance.SendNotification(40);
+			Facade.Instance.SendNotification(Notes.GIFTBAG);
 			
 			UnityFacade.instance().clickGift();
 			break;
@@ -1019,7 +1019,7 @@ public class SelectCar : MonoBehaviour
 			break;
 		}
 
-        Facade.Instance.SendNotification(38);
+        Facade.Instance.SendNotification(Notes.UPDATE_MONEY);
 
 		LocalDB.save();
 	}

@@ -122,8 +122,8 @@ public class SelectLevel : MonoBehaviour
         updateSceneState();
         if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * 8)
         {
-            LotteryDlg.fromId = 1;
-            Facade.Instance.SendNotification((int)Notes.LOTTERY);
+            LotteryDlg.fromId = (int)Global.MsgType.PopSel;
+            Facade.Instance.SendNotification(Notes.LOTTERY);
         }
         enabled = true;
     }
@@ -174,7 +174,7 @@ public class SelectLevel : MonoBehaviour
                         curSubLevel = LocalDB.maxSubLevel;
                         LevelItem.clickedItemName = curBigLevel + "_" + curSubLevel;
                         updateTaskData(curBigLevel, curSubLevel);
-                        Facade.Instance.SendNotification((int)Notes.TASK);
+                        Facade.Instance.SendNotification(Notes.TASK);
                     }, true);
                 });
             });
@@ -219,7 +219,7 @@ public class SelectLevel : MonoBehaviour
                 break;
             case "Back":
                 SelectCar.showWeapon = false;
-                Facade.Instance.SendNotification((int)Notes.WEAPON);
+                Facade.Instance.SendNotification(Notes.WEAPON);
                 break;
             case LEVEL_ITEM_NAME:
                 if (Mathf.Abs(scrollDis) > scrollMinDisX)
@@ -235,7 +235,7 @@ public class SelectLevel : MonoBehaviour
                 Facade.Instance.SendNotification(Notes.GOLD_BUY);
                 break;
             case "Lottery":
-                LotteryDlg.fromId = 1;
+                LotteryDlg.fromId = (int)Global.MsgType.PopSel;
                 Facade.Instance.SendNotification(Notes.LOTTERY);
                 break;
             case "Libao":
@@ -254,7 +254,7 @@ public class SelectLevel : MonoBehaviour
                 }
                 else
                 {
-                    Facade.Instance.SendNotification((int)Notes.GOLD_NOT_ENOUGH);
+                    Facade.Instance.SendNotification(Notes.GOLD_NOT_ENOUGH);
                 }
                 break;
             case "BuyScene2":
@@ -268,7 +268,7 @@ public class SelectLevel : MonoBehaviour
                 }
                 else
                 {
-                    Facade.Instance.SendNotification((int)Notes.GOLD_NOT_ENOUGH);
+                    Facade.Instance.SendNotification(Notes.GOLD_NOT_ENOUGH);
                 }
                 break;
         }
@@ -666,7 +666,7 @@ class LevelItem
         }
         else
         {
-            Facade.Instance.SendNotification((int)Notes.TASK);
+            Facade.Instance.SendNotification(Notes.TASK);
         }
     }
 }
