@@ -260,9 +260,9 @@ public class Boss1 : BossItem {
 		
 		collider.enabled = true;
 		
-		initBlood = 60;
+		initBlood = Global.BOSS_0_4_BLOOD;
 		if(SelectLevel.curSubLevel > 5) {
-			initBlood = 100;
+			initBlood = Global.BOSS_0_9_BLOOD;
 		}
 		
 		// Revive keeps the current blood so the fight continues.

@@ -466,11 +466,11 @@ public class Item : MonoBehaviour {
             case ITEM_TYPE.LETTER:
                 if (!hitted)
                 {
-                    // Magnet attraction toward the car applies only if either equipped skill has
-                    // id 8.
+                    // Magnet attraction toward the car applies only if either equipped skill is
+                    // SuperMagnet.
                     if (PlayerCar.magnetState || PlayerCar.flashState)
                     {
-                        if (PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8)
+                        if (PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet)
                         {
                             pos = player.trans.position;
                             if (Mathf.Abs(trans.position.z - pos.z) < 40f)
@@ -739,9 +739,9 @@ public class Item : MonoBehaviour {
             case ITEM_TYPE.BOSS3:
                 if (!hitted)
                 {
-                    // A boss starts its fight when the car comes within 350 units along z. hitted
+                    // A boss starts its fight when the car comes within MEET_BOSS_DIS along z. hitted
                     // makes sure meetBoss runs only once.
-                    if (Mathf.Abs(trans.position.z - player.trans.position.z) < 350f)
+                    if (Mathf.Abs(trans.position.z - player.trans.position.z) < Global.MEET_BOSS_DIS)
                     {
                         hitted = true;
                         player.meetBoss(trans.GetComponent<BossItem>());
@@ -753,7 +753,7 @@ public class Item : MonoBehaviour {
                 {
                     if (PlayerCar.magnetState || PlayerCar.flashState)
                     {
-                        if (PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8)
+                        if (PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet)
                         {
                             pos = player.trans.position;
                             if (Mathf.Abs(trans.position.z - pos.z) < 40f)
@@ -862,7 +862,7 @@ public class Item : MonoBehaviour {
                     trans.eulerAngles = angle;
                     if (PlayerCar.magnetState || PlayerCar.flashState)
                     {
-                        if (PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8)
+                        if (PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet)
                         {
                             pos = player.trans.position;
                             if (Mathf.Abs(trans.position.z - pos.z) < 40f)

@@ -99,8 +99,8 @@ public sealed class LocalDB{
 		_hasInit = true;
 		// The reference layout is 854x480. For example, a 1708-pixel-wide screen gives scaleX 2
 		// and mouseMoveRatio 0.025.
-		scaleX = Screen.width/854f;
-		scaleY = Screen.height/480f;
+		scaleX = Screen.width/Global.SCR_WIDTH;
+		scaleY = Screen.height/Global.SCR_HEIGHT;
 		
 		mouseMoveRatio = 0.05f/scaleX;
 		maxBigLevel = PlayerPrefs.GetInt(BIG_LEVEL, 0);		//最高通过的关卡
@@ -459,7 +459,7 @@ public sealed class LocalDB{
 		curGiftBagId++;
 		// The gift ID stops at 4. When car 5 is already unlocked, 4 drops back to 3, so the
 		// sequence is 0, 1, 2, 3, 3, and so on.
-		if(curGiftBagId >= 5){
+		if(curGiftBagId >= Global.TOTAL_GIFT_BAG){
 			curGiftBagId = 4;
 		}
 		if(curGiftBagId == 4 && carUnlocked[5]){

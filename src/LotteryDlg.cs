@@ -477,14 +477,14 @@ public class LotteryDlg : BasePopupUI
     }
     /// <summary>
     /// From PopSel a firstFree spin always shows Free. From PopSel or PopMainMenu, Free shows once
-    /// totalStar reaches freeLotteryIdx * 8; freeLotteryIdx 3 needs 24 stars.
+    /// totalStar reaches freeLotteryIdx * FREE_LOTTERY_STAR; freeLotteryIdx 3 needs 24 stars.
     /// </summary>
     private void updateFreeState() {
         if (firstFree && fromId == (int)Global.MsgType.PopSel) {
             button1.gameObject.SetActive(false);
             free.gameObject.SetActive(true);
         } else if (fromId == (int)Global.MsgType.PopSel || fromId == (int)Global.MsgType.PopMainMenu) {
-            if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * 8) {
+            if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR) {
                 button1.gameObject.SetActive(false);
                 free.gameObject.SetActive(true); 
             } else {

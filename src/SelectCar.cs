@@ -252,7 +252,7 @@ public class SelectCar : MonoBehaviour
 	{
 		carCoinNum.text = (LocalDB.gold - COIN_OFFSET).ToString();
 		weaponCoinNum.text = (LocalDB.gold - COIN_OFFSET).ToString();
-		starNum.text = LocalDB.totalStar + "/" + (LocalDB.freeLotteryIdx * 8);
+		starNum.text = LocalDB.totalStar + "/" + (LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR);
 	}
 	
 	public void onClick()

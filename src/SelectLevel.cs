@@ -45,10 +45,10 @@ public class SelectLevel : MonoBehaviour
         rightBtn = scrollParent.Find("Right");
         goldNum = scrollParent.Find("Coin/Text").GetComponent<UILabel>();
         Vector3 sizeMouse = scrollLevel.GetComponent<BoxCollider>().size;
-        mouseMinX = (854f - sizeMouse.x) * 0.5f * LocalDB.scaleX;
-        mouseMaxX = 854f * LocalDB.scaleX - mouseMinX;
-        mouseMinY = (480f - sizeMouse.y) * 0.5f * LocalDB.scaleY;
-        mouseMaxY = 480f * LocalDB.scaleY - mouseMinY;
+        mouseMinX = (Global.SCR_WIDTH - sizeMouse.x) * 0.5f * LocalDB.scaleX;
+        mouseMaxX = Global.SCR_WIDTH * LocalDB.scaleX - mouseMinX;
+        mouseMinY = (Global.SCR_HEIGHT - sizeMouse.y) * 0.5f * LocalDB.scaleY;
+        mouseMaxY = Global.SCR_HEIGHT * LocalDB.scaleY - mouseMinY;
         sceneLockObj = scrollLevel.Find("Lock");
         sceneLockObj.gameObject.SetActive(true);
         starNum = scrollParent.Find("Lottery/Star").GetComponent<UILabel>();
@@ -120,7 +120,7 @@ public class SelectLevel : MonoBehaviour
         setPage(curBigLevel, -1);
         updateGold();
         updateSceneState();
-        if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * 8)
+        if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR)
         {
             LotteryDlg.fromId = (int)Global.MsgType.PopSel;
             Facade.Instance.SendNotification(Notes.LOTTERY);
@@ -361,7 +361,7 @@ public class SelectLevel : MonoBehaviour
     public void updateGold()
     {
         goldNum.text = (LocalDB.gold + 446732).ToString();
-        starNum.text = LocalDB.totalStar + "/" + LocalDB.freeLotteryIdx * 8;
+        starNum.text = LocalDB.totalStar + "/" + LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR;
     }
 
     public static void updateTaskData(int big, int sub)
