@@ -385,12 +385,9 @@ public class Boss : MonoBehaviour {
 		}
 		ball2Rate = -1;
 		
-		int length = 0;
-		int i = 0;
-		string str = null;
-			length = animStateNames.Length - 1;
-			str = ANIM_STATE.run.ToString();
-			for(i = length; i >= 0; --i) {
+			int length = animStateNames.Length - 1;
+			string str = ANIM_STATE.run.ToString();
+			for(int i = length; i >= 0; --i) {
 				if(animStateNames[i].Equals(str)) {
 					animSpeed[i] = 1.5f;
 					// Run clip plays at 1.5x; all other clips at 1x unless overridden for

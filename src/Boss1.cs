@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MobileEngine.Interfaces;
 using MobileEngine.Patterns;
 
 public class Boss1 : BossItem {
@@ -126,7 +125,7 @@ public class Boss1 : BossItem {
 				// -999 keeps the notification from sending again on later steps.
 				dieStateTime = -999;
 				PlayerCar.showComplete = true;
-				((IMessage)Facade.Instance).SendNotification(EventEnumLocal.bossDie);
+				Facade.Instance.SendNotification(EventEnumLocal.bossDie);
 			}
 			dieStateTime += Time.fixedDeltaTime;
 			return;
@@ -135,10 +134,8 @@ public class Boss1 : BossItem {
 		if(hurtState) {
 			if(hurtTime > 0.07f) {
 				hurtState = false;
-				Material m = null;
 				for(int i = hurtParts.Length - 1; i >= 0; --i) {
-					m = hurtParts[i].renderer.material;
-					m.SetColor("_TintColor", Color.white);
+					hurtParts[i].renderer.material.SetColor("_TintColor", Color.white);
 				}
 				return;
 			} else {
@@ -229,8 +226,7 @@ public class Boss1 : BossItem {
 			hurt(Missile.damage);
 			Missile m = info.transform.GetComponent<Missile>();
 			m.hitObj();
-			EffectItem item = null;	
-			item = (EffectItem)Game.instance.getItem("BombEffect", true);
+			EffectItem item = (EffectItem)Game.instance.getItem("BombEffect", true);
         	item.reset(bossTrans.position);
 		}
 	}
@@ -270,7 +266,7 @@ public class Boss1 : BossItem {
 			blood = initBlood;
 		}
 		
-		GameUI.instance.updateBossLifeBar((float)blood / (float)initBlood);
+		GameUI.instance.updateBossLifeBar(blood / initBlood);
 		
 		int i = hurtParts.Length - 1;
 		for(; i >= 0; --i) {
@@ -289,8 +285,7 @@ public class Boss1 : BossItem {
 			if(!LocalDB.soundOff) {
         		AudioPlayer.instance.playSound((int)Global.GameSound.Boss1Bullet);
         	}
-			Boss1Bullet bullet = null;
-			bullet = (Boss1Bullet)Game.instance.getItem(Global.BOSS_BULLET[0]);
+			Boss1Bullet bullet = (Boss1Bullet)Game.instance.getItem(Global.BOSS_BULLET[0]);
 			bullet.reset(leftBulletPos.position);
 			
 			bullet = (Boss1Bullet)Game.instance.getItem(Global.BOSS_BULLET[0]);
@@ -344,7 +339,7 @@ public class Boss1 : BossItem {
 	
 	public void hurt(float damage) {
 		blood -= damage;
-		GameUI.instance.updateBossLifeBar((float)blood / (float)initBlood);
+		GameUI.instance.updateBossLifeBar(blood / initBlood);
 		if(blood <= 0) {
 			// boss死亡，进入死亡状态
 			dieState = true;
@@ -357,8 +352,7 @@ public class Boss1 : BossItem {
 			if(!LocalDB.soundOff) {
 				AudioPlayer.instance.playSound((int)Global.GameSound.BossDie);
 			}
-			EffectItem item = null;	
-			item = (EffectItem)Game.instance.getItem("BombEffect", true);
+			EffectItem item = (EffectItem)Game.instance.getItem("BombEffect", true);
         	item.reset(bossTrans.position);
 			GameUI.instance.bossDie();
 		} else {

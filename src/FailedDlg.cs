@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using Logic;
 using MobileEngine.Patterns;
 using MobileEngine.Interfaces;
@@ -7,11 +6,6 @@ using MobileEngine.Interfaces;
 
 public class FailedDlg : BasePopupUI
 {
-	private static Dictionary<string, int> gv;
-
-    public FailedDlg()
-	{
-	}
 	public static bool paymenting = false;
 
 	/// <summary>

@@ -207,8 +207,6 @@ public class Item : MonoBehaviour {
                 }
                 else
                 {
-                    // This local is never read.
-                    ITEM_TYPE t = type;
                     // A car in snowball form takes no damage; checkCrashDir has already set this
                     // object flying off. Otherwise the camera shakes and the car loses lossLife.
                     if (PlayerCar.snowBallState)
@@ -774,8 +772,6 @@ public class Item : MonoBehaviour {
                         {
                             AudioPlayer.instance.playSound((int)Global.GameSound.Coin);
                         }
-                        // hitted is assigned twice in this branch.
-                        hitted = true;
                         GameUI.instance.addCoin(1);
                         player.showEatEffect();
                         gameObject.SetActive(false);
@@ -987,11 +983,9 @@ public class Item : MonoBehaviour {
         // Clears any red hurt tint left from the object's previous use.
         if (hurtParts.Length > 0)
         {
-            Material mat = null;
             for (int i = hurtParts.Length - 1; i >= 0; i--)
             {
-                mat = hurtParts[i].renderer.material;
-                mat.SetColor("_TintColor", Color.white);
+                hurtParts[i].renderer.material.SetColor("_TintColor", Color.white);
             }
         }
         switch (type)
@@ -1176,8 +1170,7 @@ public class Item : MonoBehaviour {
 
             if (type != ITEM_TYPE.BALLOON)
             {
-                EffectItem effect = null;
-                effect = (EffectItem)Game.instance.getItem("BombEffect");
+                EffectItem effect = (EffectItem)Game.instance.getItem("BombEffect");
                 effect.reset(trans.position);
             }
             if (defCollider != null)
@@ -1223,11 +1216,9 @@ public class Item : MonoBehaviour {
         if (hurtTime > 0.07f)
         {
             hurtState = false;
-            Material mat = null;
             for (int i = hurtParts.Length - 1; i >= 0; i--)
             {
-                mat = hurtParts[i].renderer.material;
-                mat.SetColor("_TintColor", Color.white);
+                hurtParts[i].renderer.material.SetColor("_TintColor", Color.white);
             }
         }
         else

@@ -455,8 +455,7 @@ public class LotteryDlg : BasePopupUI
     /// Same draw as slotGo, repeated until it differs from exceptId.
     /// </summary>
     private int getRandIdxExceptId(int exceptId) {
-        int retIdx = 0;
-        retIdx = 3;
+        int retIdx = 3;
         int rate = Random.Range(1, 101);
         for (int i = slotRates.Length - 1; i >= 0; --i) {
             if (slotRates[i] >= rate) {

@@ -6,7 +6,7 @@ namespace MobileEngine.Patterns
 	/// <summary>
 	/// Keeps the mediators by name and delivers each notification to those that list its id.
 	/// </summary>
-	public class Facade : IMessage
+	public class Facade
 	{
 		public static readonly Facade Instance = new Facade();
 

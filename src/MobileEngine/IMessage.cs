@@ -1,7 +1,0 @@
-namespace MobileEngine.Interfaces
-{
-	public interface IMessage
-	{
-		void SendNotification(int name);
-	}
-}
