@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The race (issue 8) through Game's own step, its two mended slips (issue 9) and the tweens it
-/// shows (issue 4). RaceScene lays the track out: the switch and the gate across the middle at
+/// The race through Game's own step, the magnet-pack gold check, the rand tool's collection and the
+/// tweens it shows. RaceScene lays the track out: the switch and the gate across the middle at
 /// z 60 and 110, pickups and the level's sugars at x 0 from z 95, hazards at x +-8 from z 400,
 /// balls rolling at x +-4 and the gyro, the boss at z 900.
 /// </summary>
@@ -128,7 +128,7 @@ public class RaceTests
 		int missiles = LocalDB.missileCount;
 		Transform sugar = item("Sugar").transform;
 		Host.Step();
-		// Issue 9: the rand tool far ahead is not collected.
+		// The rand tool far ahead is not collected.
 		Assert.True(item("RandTool").gameObject.activeSelf);
 		Assert.Equal(missiles, LocalDB.missileCount);
 
@@ -220,7 +220,7 @@ public class RaceTests
 			bool skill = Global.CAR_SKILL1_ID[carIdx] == 8;
 			Assert.Equal(skill ? gold + 1 : gold, LocalDB.gold);
 			Assert.Equal(!skill, item("Coin").gameObject.activeSelf);
-			// Issue 9: the rand tool beyond the pull is not collected.
+			// The rand tool beyond the pull is not collected.
 			Assert.True(item("RandTool").gameObject.activeSelf);
 		}
 	}
@@ -681,7 +681,7 @@ public class RaceTests
 		Assert.Equal(0, LocalDB.magnetCount);
 		Assert.Equal(gold, LocalDB.gold);
 
-		// Issue 9: enough coins buy the pack; in a boss fight the shop stops the boss's clips.
+		// Enough coins buy the pack; in a boss fight the shop stops the boss's clips.
 		race(0, 0);
 		steer(4);
 		Animation boss = Game.instance.boss.animation;
