@@ -31,7 +31,7 @@ public class Loading : MonoBehaviour
         this.gameObject.SetActive(true);
 
         // Integer Random.Range excludes the maximum, so this gives 0 to 6, one per hint frame.
-        tipIdx = Random.Range(0, 7);
+        tipIdx = Random.Range(0, Global.TOTAL_TIP_NUM);
         tipAnim.gotoAndStop(tipIdx);
         GameTimer.Start(0.5f, 1, null, delegate()
         {

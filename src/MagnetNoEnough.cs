@@ -50,7 +50,7 @@ public class MagnetNoEnough : BasePopupUI {
         goldNum2.setNum(Global.MAGNET_PRICE[1] + 446732);
         goldNum3.setNum(Global.MAGNET_PRICE[2] + 446732);
 
-        effectCamera.depth = 25;
+        effectCamera.depth = Global.TOOL_EFFECT_CAMERA_DEPATH;
         magnetModel1.gameObject.SetActive(true);
         magnetModel2.gameObject.SetActive(true);
         magnetModel3.gameObject.SetActive(true);

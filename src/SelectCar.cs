@@ -501,11 +501,11 @@ public class SelectCar : MonoBehaviour
 		
 		downComplete = false;
 		
-		int clipId = UnityEngine.Random.Range(0, 7);
+		int clipId = UnityEngine.Random.Range(0, Global.TOTAL_TIP_NUM);
 		
 		if (clipId == 2)
 		{
-			clipId = UnityEngine.Random.Range(3, 7);
+			clipId = UnityEngine.Random.Range(3, Global.TOTAL_TIP_NUM);
 		}
 		
 		tipAnim.gotoAndStop(clipId);
