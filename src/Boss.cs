@@ -371,7 +371,6 @@ public class Boss : MonoBehaviour {
 		sideMoveTime = 0;				// 重置摆动计时器
 		sideMovePosX = 0;				// 重置摆动目标值（百分比模式下）
 		curAttackCount = 0;
-		recycleAllBalls();
 		curBall1TargetX = curBall2TargetX = 0f;
 		curBall1MovingX = curBall2MovingX = false;
 		
@@ -410,8 +409,7 @@ public class Boss : MonoBehaviour {
 		this.enabled = true;
 		this.gameObject.SetActive(true);
 		this.trans.Find("Body").gameObject.layer = LayerMask.NameToLayer("GameEffect");
-		// Balls from a previous fight were recycled above, so this only clears
-		// flags here.
+		// Balls still held from a previous fight go back to the pool.
 		recycleAllBalls();
 	}
 	
